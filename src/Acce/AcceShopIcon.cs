@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class AcceShopIcon : MonoBehaviour
+{
+	[SerializeField]
+	Renderer acceRenderer;
+
+	public Renderer GetRenderer
+	{
+		get
+		{
+			return acceRenderer;
+		}
+	}
+}
