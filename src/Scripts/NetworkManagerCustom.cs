@@ -1020,7 +1020,7 @@ public class NetworkManagerCustom : NetworkManager
     /// <summary>
     /// クライアントが切断した場合に実行
     /// </summary>
-    public void DisconnectResult(bool win)
+    public void DisconnectResult(bool win = true)
     {
         // メッセージの重複対策
         if (result)

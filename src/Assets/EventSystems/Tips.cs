@@ -144,6 +144,7 @@ public class TipsManager : MonoBehaviour
 				}
 			},
 			() => {
+				loadClear = true;
 				Debug.Log("Tips取得の失敗");
 			}
 		);

@@ -20,7 +20,6 @@ public class IncentiveManager : JALNEDOR.IncentiveController {
 
 	public void Initialize() {
 		if (Shown) return;
-		Shown = true;
 
 		Incentive.SetDefaultIncentive(DefaultSet);
 

@@ -91,7 +91,7 @@ public class CharacterModelController : MonoBehaviour
         Clap,
         //! 選択肢状態
         StayMove1,
-
+        Cutin1 = Cutin_2,
 
     }
  

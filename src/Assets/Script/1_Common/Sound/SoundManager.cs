@@ -494,6 +494,7 @@ public class SoundManager : MonoBehaviour
 public class SoundName {
 
     public enum Bgm {
+        None = -1,
         BGM_home,
         BGM_game,
         BGM_matching,
@@ -501,6 +502,7 @@ public class SoundName {
     }
 
     public enum Se {
+        None = -1,
         SE_bt,
         SE_btcancel,
         SE_decision,

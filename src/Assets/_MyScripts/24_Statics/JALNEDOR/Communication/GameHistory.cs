@@ -107,7 +107,7 @@ namespace JALNEDOR
 		/// <param name="rest_num">使用後のダイヤモンド数</param>
 		/// <param name="success">リクエスト成功時の処理</param>
 		/// <param name="failure">リクエスト失敗時の処理</param>
-		public static void InsertDiamondUse( string  type_name, int type_id, int use_num ,int rest_num, int sub_int, string sub_string,
+		public static void InsertDiamondUse( string  type_name, int type_id, int use_num ,int rest_num, int sub_int = 0, string sub_string = "",
 			Action<JsonBase> success = null, Action failure = null )
 		{
 			new JsonController<JsonBase>(
@@ -251,8 +251,8 @@ namespace JALNEDOR
 		/// <param name="play_count">通算視聴回数</param>
 		/// <param name="success">リクエスト成功時の処理</param>
 		/// <param name="failure">リクエスト失敗時の処理</param>
-		public static void InsertVideo( string type_name, int type_id, int get_type, int get_num, int play_level,
-			int play_count , int sub_int, string sub_string, Action<JsonBase> success = null, Action failure = null )
+		public static void InsertVideo( string type_name, int type_id, int get_type, int get_num, int play_level = 0,
+			int play_count = 0, int sub_int = 0, string sub_string = "", Action<JsonBase> success = null, Action failure = null )
 		{
 			new JsonController<JsonBase>(
 				Url.GameHistory( "InsertVideo" ),

@@ -1,0 +1,78 @@
+// The scenes' contents (the scene files are not here): each builder creates what the scene holds, sets the
+// serialized fields the game's scripts read, and wires the buttons as their persistent listeners would.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        StandIn.RegisterScene(SceneName.Main.ToString(), MainScene);
+        StandIn.RegisterScene(SceneName.Load.ToString(), LoadScene);
+        StandIn.RegisterPrefab("SceneChangeEffect/FadeInOut", () => Fade<SceneChangeEffect.FadeInOut>("FadeInOut"));
+        StandIn.RegisterPrefab("SceneChangeEffect/FadeCanvasGroup", () => Fade<SceneChangeEffect.FadeCanvasGroup>("FadeCanvasGroup"));
+    }
+
+    static GameObject Fade<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<Canvas>();
+        var fade = go.AddComponent<T>();
+        typeof(T).GetField("speed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fade, 0.05f);
+        Build.Fill(fade);
+        return go;
+    }
+
+    static Text Label(GameObject parent, string name, string text)
+    {
+        var t = Build.Add<Text>(Build.Obj(name, parent));
+        t.text = text;
+        return t;
+    }
+
+    static Button Button(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click)
+    {
+        var b = Build.Add<Button>(Build.Obj(name, parent));
+        Label(b.gameObject, "Text", label);
+        b.onClick.AddListener(click);
+        return b;
+    }
+
+    /// <summary>Title: MainManager (kept across scenes) and the title animation whose end event moves on to "Load".</summary>
+    static void MainScene()
+    {
+        Build.Add<MainManager>(Build.Obj("MainManager"));
+        var title = Build.Obj("TitleCanvas");
+        Build.Add<Canvas>(title);
+        var logo = Build.Obj("Title", title);
+        Build.Add<AnimetionEvent>(logo);
+        var animator = Build.Add<Animator>(logo);
+        animator.AddEvent("Title", 1f, "TitleScene");
+        animator.Play("Title");
+        Label(logo, "TitleText", "Bowling Strike");
+        Build.Activate();
+    }
+
+    /// <summary>Load: the gauge and percentage, tips, the update prompt and the reload dialog.</summary>
+    static void LoadScene()
+    {
+        var canvas = Build.Obj("LoadCanvas");
+        Build.Add<Canvas>(canvas);
+        var load = Build.Obj("LoadManager", canvas);
+        var market = Build.Obj("MarketInduction", canvas, false);
+        var marketInduction = Build.Add<MarketInduction>(market);
+        Button(market, "YesButton", "OK", marketInduction.YesButton);
+        Button(market, "NoButton", "Cancel", marketInduction.NoButton);
+        Build.Add<GeneralController>(Build.Obj("GeneralController", canvas));
+        var dialog = Build.Obj("ReloadDialog", canvas, false);
+        Build.Add<DialogOpenClose>(dialog);
+        Label(dialog, "Message", "通信に失敗しました。\nCommunication failed.");
+        var manager = Build.Add<LoadManager>(load);
+        load.transform.Find("loadPercentText").GetComponent<Text>().text = "0%";
+        Button(dialog, "RetryButton", "リトライ / Retry", manager.ReLoad);
+        Button(dialog, "EndButton", "終了 / Quit", manager.GameEnd);
+        Build.Add<TipsManager>(Build.Obj("Tips", canvas));
+        Build.Activate();
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.Events' UnityEvent/UnityAction (Unity is not here): runtime listeners only; the host's `call` command stands for persistent ones.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase<D> where D : Delegate
+    {
+        [NonSerialized] private List<D> calls;
+        private List<D> Calls => calls ??= new List<D>();
+        protected D[] Listeners => Calls.ToArray();
+        public void AddListener(D call) => Calls.Add(call);
+        public void RemoveListener(D call) => Calls.Remove(call);
+        public void RemoveAllListeners() => Calls.Clear();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase<UnityAction>
+    {
+        public void Invoke() { foreach (var call in Listeners) call(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
+    {
+        public void Invoke(T0 arg0) { foreach (var call in Listeners) call(arg0); }
+    }
+}
