@@ -71,11 +71,13 @@ public static class HostApp
     static void Call(string target, string[] args, TextWriter output)
     {
         var dot = target.LastIndexOf('.');
-        var type = typeof(SceneName).Assembly.GetTypes().First(t => t.Name == target.Substring(0, dot) || t.FullName == target.Substring(0, dot));
+        var type = typeof(SceneName).Assembly.GetTypes().FirstOrDefault(t => t.Name == target.Substring(0, dot) || t.FullName == target.Substring(0, dot))
+            ?? throw new InvalidOperationException("no type " + target.Substring(0, dot));
         var instance = StandIn.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null)
             ?? throw new InvalidOperationException("no active " + type.Name);
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
+            .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length)
+            ?? throw new InvalidOperationException("no method " + target + " with " + args.Length + " arguments");
         var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
             ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         var result = method.Invoke(instance, values);

@@ -7,10 +7,21 @@ public static class Scenes
 {
     public static void Register()
     {
-        StandIn.RegisterScene(SceneName.Main.ToString(), MainScene);
-        StandIn.RegisterScene(SceneName.Load.ToString(), LoadScene);
+        Register(SceneName.Main, MainScene);
+        Register(SceneName.Load, LoadScene);
+        Register(SceneName.Home, () => { });
+        Register(SceneName.Game, () => { });
         StandIn.RegisterPrefab("SceneChangeEffect/FadeInOut", () => Fade<SceneChangeEffect.FadeInOut>("FadeInOut"));
         StandIn.RegisterPrefab("SceneChangeEffect/FadeCanvasGroup", () => Fade<SceneChangeEffect.FadeCanvasGroup>("FadeCanvasGroup"));
+    }
+
+    static void Register(SceneName scene, System.Action build)
+    {
+        StandIn.RegisterScene(scene.ToString(), () =>
+        {
+            build();
+            System.Console.Error.WriteLine("scene " + scene + " loaded");
+        });
     }
 
     static GameObject Fade<T>(string name) where T : Component
@@ -19,7 +30,7 @@ public static class Scenes
         go.SetActive(false);
         go.AddComponent<Canvas>();
         var fade = go.AddComponent<T>();
-        typeof(T).GetField("speed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fade, 0.05f);
+        Build.Set(fade, "speed", 0.05f);
         Build.Fill(fade);
         return go;
     }
@@ -60,10 +71,13 @@ public static class Scenes
         var canvas = Build.Obj("LoadCanvas");
         Build.Add<Canvas>(canvas);
         var load = Build.Obj("LoadManager", canvas);
-        var market = Build.Obj("MarketInduction", canvas, false);
-        var marketInduction = Build.Add<MarketInduction>(market);
-        Button(market, "YesButton", "OK", marketInduction.YesButton);
-        Button(market, "NoButton", "Cancel", marketInduction.NoButton);
+        var market = Build.Obj("MarketInduction", canvas);
+        var marketDialog = Build.Obj("Dialog", market, false);
+        var marketInduction = market.AddComponent<MarketInduction>();
+        Build.Set(marketInduction, "dialogObject", marketDialog);
+        Build.Set(marketInduction, "titleSubText", Label(marketDialog, "Message", ""));
+        Build.Set(marketInduction, "yesButtonText", Button(marketDialog, "YesButton", "更新する / Update", marketInduction.YesButton).GetComponentInChildren<Text>());
+        Build.Set(marketInduction, "closeButton", Button(marketDialog, "CloseButton", "あとで / Later", marketInduction.NoButton).gameObject);
         Build.Add<GeneralController>(Build.Obj("GeneralController", canvas));
         var dialog = Build.Obj("ReloadDialog", canvas, false);
         Build.Add<DialogOpenClose>(dialog);
