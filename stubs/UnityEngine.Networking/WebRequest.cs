@@ -37,37 +37,19 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        enum Result { InProgress, Success, ConnectionError, ProtocolError }
-
         static readonly HttpClient http = new() { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
-        readonly Dictionary<string, string> headers = new();
+        readonly string url;
         byte[] body;
-        string contentType;
 
-        public string url { get; }
-        public string method { get; }
         public int timeout { get; set; }
-        public DownloadHandler downloadHandler { get; set; }
-        public bool isDone { get; private set; }
-        public long responseCode { get; private set; }
+        public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
         public string error { get; private set; }
-        Result result;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
 
-        public UnityWebRequest(string url, string method)
-        {
-            this.url = url;
-            this.method = method;
-            downloadHandler = new DownloadHandlerBuffer();
-        }
+        UnityWebRequest(string url) => this.url = url;
 
-        public static UnityWebRequest Get(string uri) => new(uri, "GET");
-
-        public static UnityWebRequest Post(string uri, WWWForm formData) =>
-            new(uri, "POST") { body = formData.data, contentType = "application/x-www-form-urlencoded" };
-
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
+        public static UnityWebRequest Post(string uri, WWWForm formData) => new(uri) { body = formData.data };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -75,33 +57,21 @@ namespace UnityEngine.Networking
             if (timeout > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeout));
             try
             {
-                using var msg = new HttpRequestMessage(new HttpMethod(method), url);
-                if (body != null)
-                {
-                    msg.Content = new ByteArrayContent(body);
-                    msg.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(contentType);
-                }
-                foreach (var h in headers)
-                    if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value) && msg.Content != null)
-                    {
-                        msg.Content.Headers.Remove(h.Key);
-                        msg.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                    }
+                using var msg = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(body) };
+                msg.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
                 using var res = http.Send(msg, cts.Token);
-                responseCode = (long)res.StatusCode;
                 var ms = new MemoryStream();
                 res.Content.ReadAsStream(cts.Token).CopyTo(ms);
                 if (downloadHandler != null) downloadHandler.data = ms.ToArray();
-                result = responseCode >= 400 ? Result.ProtocolError : Result.Success;
-                if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + res.ReasonPhrase;
+                isHttpError = (int)res.StatusCode >= 400;
+                if (isHttpError) error = "HTTP/1.1 " + (int)res.StatusCode + " " + res.ReasonPhrase;
             }
             catch (Exception e)
             {
-                result = Result.ConnectionError;
+                isNetworkError = true;
                 error = cts.IsCancellationRequested ? "Request timeout"
                     : e is HttpRequestException ? "Cannot connect to destination host" : e.Message;
             }
-            isDone = true;
             var op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
