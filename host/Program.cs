@@ -29,6 +29,8 @@ public static class HostApp
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Quit = false;
         StandIn.Reset(dataFolder);
+        GameServer.GameServer.Start(int.TryParse(Environment.GetEnvironmentVariable("BOWLING_SERVER_PORT"), out var port) ? port : 8085,
+            System.IO.Path.Combine(Application.persistentDataPath, "server"));
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene(SceneName.Main.ToString());
         StandIn.Frame();
