@@ -3,13 +3,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         Register(SceneName.Main, MainScene);
         Register(SceneName.Load, LoadScene);
-        Register(SceneName.Home, () => { });
+        Register(SceneName.Home, HomeScene);
         Register(SceneName.Game, () => { });
         StandIn.RegisterPrefab("SceneChangeEffect/FadeInOut", () => Fade<SceneChangeEffect.FadeInOut>("FadeInOut"));
         StandIn.RegisterPrefab("SceneChangeEffect/FadeCanvasGroup", () => Fade<SceneChangeEffect.FadeCanvasGroup>("FadeCanvasGroup"));
@@ -35,14 +35,14 @@ public static class Scenes
         return go;
     }
 
-    static Text Label(GameObject parent, string name, string text)
+    internal static Text Label(GameObject parent, string name, string text)
     {
         var t = Build.Add<Text>(Build.Obj(name, parent));
         t.text = text;
         return t;
     }
 
-    static Button Button(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click)
+    internal static Button Button(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click)
     {
         var b = Build.Add<Button>(Build.Obj(name, parent));
         Label(b.gameObject, "Text", label);
