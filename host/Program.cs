@@ -80,7 +80,7 @@ public static class HostApp
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length)
             ?? throw new InvalidOperationException("no method " + target + " with " + args.Length + " arguments");
-        var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+        var values = method.GetParameters().Select((p, i) => args[i] == "null" && !p.ParameterType.IsValueType ? null : p.ParameterType.IsEnum
             ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         var result = method.Invoke(instance, values);
         if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)(object)instance).StartCoroutine(routine);

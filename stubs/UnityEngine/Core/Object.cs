@@ -206,9 +206,10 @@ namespace UnityEngine
                 foreach (var e in l) nl.Add(Elem(e, map, native, depth));
                 return nl;
             }
-            if (!(t.Assembly == stubs || t.IsDefined(typeof(SerializableAttribute))) || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null)
-                return Skip;
-            var n = Activator.CreateInstance(t, true);
+            if (!(t.Assembly == stubs || t.IsDefined(typeof(SerializableAttribute)))) return Skip;
+            // Like Unity's serializer, a class without a parameterless constructor is made without running one.
+            var n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null
+                ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
             map[v] = n;
             foreach (var f in Fields(t))
             {
