@@ -10,7 +10,7 @@ public static partial class Scenes
         Register(SceneName.Main, MainScene);
         Register(SceneName.Load, LoadScene);
         Register(SceneName.Home, HomeScene);
-        Register(SceneName.Game, () => { });
+        Register(SceneName.Game, GameScene);
         StandIn.RegisterPrefab("SceneChangeEffect/FadeInOut", () => Fade<SceneChangeEffect.FadeInOut>("FadeInOut"));
         StandIn.RegisterPrefab("SceneChangeEffect/FadeCanvasGroup", () => Fade<SceneChangeEffect.FadeCanvasGroup>("FadeCanvasGroup"));
     }

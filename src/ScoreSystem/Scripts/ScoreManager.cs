@@ -583,9 +583,9 @@ public class ScoreManager : MonoBehaviour
             }
             frameScorePlayerList = frameScorePlayer2List;
             //  一旦テキストを表示しない
-            for (int i = 0; i < scorePlayerList.Count; i++)
+            for (int i = 0; i < frameScorePlayerList.Count; i++)
             {
-                scorePlayerList[i].text = string.Empty;
+                frameScorePlayerList[i].text = string.Empty;
             }
             totalScorePlayerText = totalScorePlayer2Text;
             totalScorePlayerText.text = "0";
@@ -889,7 +889,7 @@ public class ScoreManager : MonoBehaviour
         for (var i = 0; i < myScores.Count; i++)
         {
             // _ でつなぐ
-            detailScores += myScores[i] + "_" + enemyScores[i];
+            detailScores += myScores[i] + "_" + (i < enemyScores.Count ? enemyScores[i] : 0);
             // 間に , をつかう
             if (i != myScores.Count - 1)
             {
@@ -1231,7 +1231,6 @@ public class ScoreManager : MonoBehaviour
                 else if (enemyScores[frame - 1][0] + enemyScores[frame - 1][1] == 10 || enemyScores[frame - 1][1] == 10)
                 {
                     bonus = 2f;
-                    leftScore -= 10;
                 }
             }
         }

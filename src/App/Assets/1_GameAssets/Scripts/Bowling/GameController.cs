@@ -1502,7 +1502,7 @@ public class GameController : MonoBehaviour
         resultDialog.ResultActive(isPlayer1, resultNumber, plusPlusCoin, plusRate, boxId, scoreManager);
 
         // 対戦形式で条件分け
-        if (OnlineMode || isBOT || isOnePersonPlay)
+        if (OnlineMode || isBOT || IsOnePlay)
         {   // 通信対戦かBOT戦だったら
             if (!gameEndOnline)
             {
@@ -1592,6 +1592,7 @@ public class GameController : MonoBehaviour
         {
             averageScoreNum = 0;
         }
+        SaveData.ScoreAverageNumber = averageScoreNum;
 
         // 「パーフェクトゲーム(300点)出したか押下状策の更新
         if (scoreManager.MaxRound * 30 == score)
