@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The Home screen, reached from the start as a returning player (a save whose tutorial is done).</summary>
 public class HomeTests
 {
-    static void StartAtHome(int coins = 1000)
+    internal static void StartAtHome(int coins = 1000)
     {
         var folder = Play.NewFolder();
         Play.Boot(folder);
@@ -16,7 +16,7 @@ public class HomeTests
         Assert.Equal("Home\n", Play.Run("frames 1200", "scene"));
     }
 
-    static bool Shown(string path) => StandIn.SceneObjects.Any(g => g.activeInHierarchy && Path(g.transform) == path);
+    internal static bool Shown(string path) => StandIn.SceneObjects.Any(g => g.activeInHierarchy && Path(g.transform) == path);
 
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
