@@ -67,7 +67,7 @@ public static partial class Scenes
         Build.Set(info, "ballTextures", Textures(MstDatas.BallMsts.Length));
         Build.Set(info, "headModels", Enumerable.Range(1, 8).Select(i => Mesh<SkinnedMeshRenderer>(parts, "head" + i, 2).gameObject).ToArray());
         Build.Set(info, "acceModels", Enumerable.Range(0, 4).Select(i => Mesh<SkinnedMeshRenderer>(parts, "accessory" + i, 1).gameObject).ToArray());
-        foreach (var f in new[] { "hearColor", "hearColor2", "hearColor3" }) Build.Set(info, f, Enumerable.Repeat(Color.black, 8).ToArray());
+        foreach (var f in new[] { "hearColor", "hearColor2", "hearColor3" }) Build.Set(info, f, Enumerable.Range(0, 8).Select(i => new Color(i / 7f, 0, 0)).ToArray());
         Build.Set(info, "faceModels", Textures(8 * 4));
         foreach (var f in new[] { "bodyTextures", "gloveTextures", "acceTextures", "shoesTextures" }) Build.Set(info, f, Textures(16));
     }

@@ -34,7 +34,7 @@ public static partial class Scenes
             var hc = h.gameObject.AddComponent<HearColorSet>();
             Build.Set(hc, "equipmentManager", em);
             Build.Set(hc, "colorNumber", i);
-            Build.Set(hc, "selectFrame", Build.Obj("SelectFrame", h.gameObject));
+            Build.Set(hc, "selectFrame", Build.Obj("SelectFrame", h.gameObject, false));
             h.onClick.AddListener(hc.ColorChange);
             return hc;
         }).ToArray());
@@ -43,13 +43,51 @@ public static partial class Scenes
         Build.Set(node, "itemSelectNodeCheck", true);
         Build.Set(node, "selectButton", Btn(node.gameObject, "SelectButton", null, node.ItemSelectCheck));
         Build.Set(node, "detailsButton", Btn(node.gameObject, "DetailsButton", "262", node.ItemInformationCheck));
-        Build.Set(node, "levelUpButton", Btn(node.gameObject, "LevelUpButton", "261", node.ItemLevelUp));
+        var levelUp = Set(node, "levelUpButton", Btn(node.gameObject, "LevelUpButton", "261", node.ItemLevelUp));
+        Build.Set(node, "levelUpNeedCoin", Label(levelUp.gameObject, "Coin", ""));
         foreach (var b in node.GetComponentsInChildren<Button>(true).Skip(1)) b.gameObject.SetActive(false);
+        var balloon = Build.Obj("ItemCheckBalloon", node.gameObject, false);
+        Btn(balloon, "SetButton", "201", node.NodeSelectButton);
+        Build.Set(node, "itemCheckBalloon", balloon);
         Build.Set(node, "levelText", Label(node.gameObject, "Level", ""));
         Build.Fill(node);
         Build.Set(em, "nodeOriginal", node);
         Build.Set(em, "partsModelOriginalList", list);
         Build.Set(em, "modelCheck", mc);
+        Build.Set(em, "levelUpPerformance", LevelUpPage(page));
+        InfoPage(page.transform.parent.GetComponentInChildren<ItemInformationDialog>(true));
         Build.Fill(em);
+    }
+
+    /// <summary>The item dialog's equip and level-up buttons (the filter over level-up when exp is short), its rarity icons.</summary>
+    static void InfoPage(ItemInformationDialog info)
+    {
+        var d = info.gameObject;
+        Build.Set(info, "raritySprite", Sprites(3));
+        Build.Set(info, "setButton", Btn(d, "SetButton", "201", info.ItemSet));
+        var levelUp = Set(info, "levelUpButton", Btn(d, "LevelUpButton", "261", info.ItemLevelUp));
+        Build.Set(info, "useCoinText", Value(levelUp.gameObject, "UseCoin", "16"));
+        Build.Set(info, "levelUpButtonFilter", Btn(d, "LevelUpButtonFilter", null, info.NotEnoughExpActive));
+        var notEnough = Build.Add<Animator>(Build.Obj("NotEnoughExp", d, false));
+        Build.Set(info, "notEnoughExpDialog", notEnough);
+        Build.Set(info, "notEnoughExpText", Label(notEnough.gameObject, "Text", ""));
+    }
+
+    /// <summary>The level-up performance (hidden at start): its 5-second clip shows the new level once the exp gauge has run down; a tap skips, a second closes.</summary>
+    static LevelUpPerformance LevelUpPage(GameObject page)
+    {
+        var holder = Build.Obj("LevelUp", page);
+        var perf = Build.Obj("Performance", holder, false).AddComponent<LevelUpPerformance>();
+        Build.Set(perf, "performanceParent", Anim(holder, "Performance Close"));
+        var animator = Anim(perf.gameObject, "Item Levelup");
+        animator.speed = 0.2f;
+        animator.AddEvent("Item Levelup", 0.8f, "LevelUpText");
+        Build.Set(perf, "animator", animator);
+        Build.Set(perf, "raritySprite", Sprites(3));
+        Build.Set(perf, "rarityParticles", Objs(perf.gameObject, "RarityParticle", 3, false));
+        Build.Set(perf, "gaugeParticles", Objs(perf.gameObject, "GaugeParticle", 2, false));
+        Btn(perf.gameObject, "TapButton", "161", perf.TapAction);
+        Build.Fill(perf);
+        return perf;
     }
 }

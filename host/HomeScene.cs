@@ -34,7 +34,7 @@ public static partial class Scenes
         foreach (var part in new[] { "body", "glove", "shoes", "ball" }) Build.Set(list, part + "Original", Mesh<MeshRenderer>(originals, part, 1));
         var shared = new MonoBehaviour[] { Build.Obj("CurrencyGetPerformance", canvas, false).AddComponent<CurrencyGetPerformance>(), list,
             Build.Obj("ModelInsSamples", pages[1]).AddComponent<ModelInsSamples>(), BoxModel(canvas),
-            InfoDialog<BoxInformation>(Dlg("BoxInformationDialog", null, close), "activeChengeObje"),
+            BoxInfo(Dlg("BoxInformationDialog", null)),
             InfoDialog<ItemInformationDialog>(Dlg("ItemInformationDialog", null, close), "activeChangeObje") };
 
         // Header: currencies, trophies, profile, shortcuts
@@ -100,7 +100,7 @@ public static partial class Scenes
 
         var boxes = Build.Obj("Boxes", home);
         var slots = Enumerable.Range(0, 4).Select(i => Slot(boxes, i, hm)).ToArray();
-        var bm = Build.Add<BoxManager>(boxes, b => { Build.Set(b, "boxSlot", slots); Build.Set(b, "communicationErrorDialog", error); });
+        var bm = Boxes(boxes, slots, hm, error);
 
         var vc = Build.Obj("VideoCoin", home);
         var vcp = vc.AddComponent<VideoCoinParent>();

@@ -17,6 +17,11 @@ public static partial class Scenes
         Caption(dailyLock, "Text", "254");
         var itemNode = Build.Obj("ItemShopNode", daily, false).AddComponent<ItemShopNode>();
         foreach (var sprites in new[] { "frames", "nonExpFrame", "rarityIcons" }) Build.Set(itemNode, sprites, new Sprite[3]);
+        Set(itemNode, "selectButton", Build.Add<Button>(itemNode.gameObject)).onClick.AddListener(itemNode.BuyItem);
+        // the price and count are hidden when sold out
+        var selling = Set(itemNode, "sellingParent", Build.Obj("Selling", itemNode.gameObject));
+        Build.Set(itemNode, "shopPriceText", Label(selling, "Price", ""));
+        Build.Set(itemNode, "buyCountText", Label(selling, "Count", ""));
         Build.Fill(itemNode);
         var boxShop = Build.Obj("BoxShop", page);
         Caption(boxShop, "Title", "253");
@@ -66,6 +71,10 @@ public static partial class Scenes
         var item = Build.Obj("ItemOriginal", parent, false).AddComponent<T>();
         Build.Add<Button>(item.gameObject).onClick.AddListener(item.BuyButton);
         Build.Set(item, "bonusNumText", Label(Build.Obj("Bonus", item.gameObject), "Num", ""));
+        Build.Set(item, "nameText", Label(item.gameObject, "nameText", ""));
+        // the mark on the pack that covers a shortfall (listed after its name)
+        var marker = Set(item, "marker", Label(item.gameObject, "Marker", "★").gameObject);
+        marker.SetActive(false);
         Build.Fill(item);
         return item;
     }

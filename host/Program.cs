@@ -54,10 +54,12 @@ public static class HostApp
                 case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                 case "mouse": Input.HostMouse(words[1], float.Parse(words[2]), float.Parse(words[3])); break;
                 case "key": Input.HostKey(words[1]); break;
+                case "tap": Find(words[1]).GetComponent<Button>().OnPointerClick(null); break;
                 case "tilt":
                     foreach (var name in words.Skip(1)) Find(name).transform.rotation = Quaternion.Euler(90, 0, 0);
                     break;
-                case "scene": output.WriteLine(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); break;
+                case "scene": if (words.Length > 1) UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
+                    output.WriteLine(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); break;
                 case "quit": Quit = true; break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }

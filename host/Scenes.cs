@@ -11,6 +11,8 @@ public static partial class Scenes
         Register(SceneName.Load, LoadScene);
         Register(SceneName.Home, HomeScene);
         Register(SceneName.Game, GameScene);
+        StandIn.RegisterScene("ThrowTest", ThrowTestScene);
+        StandIn.RegisterScene("AdSample", AdSampleScene);
         StandIn.RegisterPrefab("SceneChangeEffect/FadeInOut", () => Fade<SceneChangeEffect.FadeInOut>("FadeInOut"));
         StandIn.RegisterPrefab("SceneChangeEffect/FadeCanvasGroup", () => Fade<SceneChangeEffect.FadeCanvasGroup>("FadeCanvasGroup"));
     }

@@ -32,6 +32,17 @@ public class HomeTests
     }
 
     [Fact]
+    public void ButtonTapPlaysItsSound()
+    {
+        StartAtHome();
+        AudioSource.Played.Clear();
+
+        Play.Run("call TapSeCall.OnPointerClick null");
+
+        Assert.Equal(new[] { "SE_bt" }, AudioSource.Played);
+    }
+
+    [Fact]
     public void TabsShowHomeEquipmentOrShop()
     {
         StartAtHome();

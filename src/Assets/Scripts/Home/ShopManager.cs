@@ -624,7 +624,7 @@ public class ShopManager:MonoBehaviour
         }
         else
         {
-            if (partsType == ItemType.Glove || partsType == ItemType.Face || partsType == ItemType.Body)
+            if (partsType == ItemType.Head || partsType == ItemType.Face || partsType == ItemType.Body)
             {
                 icon = 0;
             }
@@ -668,7 +668,7 @@ public class ShopManager:MonoBehaviour
                     }
                     break;
 
-                case (int)ItemType.Glove:
+                case (int)ItemType.Head:
                 case (int)ItemType.Body:
                 case (int)ItemType.Face:
                     SaveData.CharacterExpRecord(itemId, SaveData.CharacterExpLoad(itemId) + buyCount);

@@ -56,6 +56,7 @@ namespace JALNEDOR.Ad
 			//test code
 			AdfurikunMovieNativeAdViewUtility.playMovieNativeAdView();
 			OnAdOpening();
+			OnAdRewarded();
 			OnAdClosed();
         }
 		

@@ -736,7 +736,7 @@ public class BoxManager : MonoBehaviour
             }
 
             SaveData.Diamond -= useDiamond;
-            if (useDiamond < 0)
+            if (SaveData.Diamond < 0)
             {
                 SaveData.Diamond = 0;
             }
