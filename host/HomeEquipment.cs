@@ -1,10 +1,7 @@
 // The Home scene's equipment page (the scene file is not here).
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
-using JALNEDOR.Ad;
 
 public static partial class Scenes
 {
