@@ -335,6 +335,7 @@ public static partial class Scenes
         Build.Set(tutorial, "canvasCamera", canvasCamera);
         Build.Set(tutorial, "tutorialEffects", Objs(tutorial.gameObject, "Effect", 5, false));
         Build.Set(tutorial, "efFingers", Objs(tutorial.gameObject, "Finger", 5, false).Select(g => g.AddComponent<RectTransform>()).ToArray());
+        TutorialParts(tutorial, gc, uiGo, sheets[0], header, pinUi, ball, player, gauge, lane);
 
         var ad = Build.Obj("AdInterstitial");
         ad.AddComponent<AdInterstitial>();
@@ -410,5 +411,64 @@ public static partial class Scenes
         foreach (Component c in new Component[] { gc, player, ball, gauge, cameraMove, frameChenge, scoreManager, result, ballChange, tutorial, pinSetter, meshCheck })
             Build.Fill(c);
         Build.Activate();
+    }
+
+    /// <summary>The first-run tutorial: guide texts, the five steps' marks (ball mark on the lane, direction, power and
+    /// curve cursors on the gauge), the retry dialog, name registration and skip.</summary>
+    static void TutorialParts(TutorialManager t, GameController gc, GameObject ui, GameObject score, GameObject header, GameObject pinUi, Ball ball, Player player, GaugeMove gauge, GameObject lane)
+    {
+        var root = t.gameObject;
+        void S(string field, object value) => Build.Set(t, field, value);
+        Animator Cursor(string name, GameObject parent) => Anim(Build.Obj(name, parent), "EF Cursor Start");
+        S("score", score);
+        S("headerInformaint", header);
+        S("pinCheck", pinUi);
+        S("ball", ball);
+        S("player", player);
+        S("gaugeMove", gauge);
+        S("rotationParcentCursor", gauge.transform.Find("Cursor").gameObject);
+        S("rotationParcentArrow", gauge.transform.Find("Arrow").gameObject);
+        S("rotationParentGauge", gauge.transform.Find("Pivot"));
+        S("uiParent", ui);
+        var parent = Build.Obj("TutorialParent", root);
+        S("tutorialParent", parent);
+        S("tutorialMatchingParent", Build.Obj("Matching", root, false));
+        S("ballMoveCursor", Build.Obj("BallMoveCursor", parent));
+        S("ballMovePosObje", At(Build.Obj("BallMoveMark", lane, false), 0.15f, 0.385f, 0).transform);
+        var textBase = Build.Obj("TextBase", parent);
+        S("textBase", textBase);
+        S("tutorialTitleText", Line(textBase, "Title"));
+        S("tutorialCountText", Line(textBase, "Count"));
+        S("tutorialGuideText", Line(textBase, "Guide"));
+        var filter = Button(parent, "StartFilter", "タップ / Tap", t.TutorialStartCheck);
+        S("tutorialStartFilter", filter.gameObject);
+        S("tapImage", Build.Obj("TapImage", parent));
+        Button(parent, "SkipButton", "スキップ / Skip", t.TutorialSkip);
+        S("fingerEndPosEf1", Build.Obj("FingerEnd1", root).AddComponent<RectTransform>());
+        S("fingerEndPosEf2", Build.Obj("FingerEnd2", root).AddComponent<RectTransform>());
+        S("gaugeHitImage", Part<Image>(parent, "GaugeHit"));
+        var angle = Build.Obj("AngleFilter", parent, false);
+        S("angleFilterParent", angle);
+        S("efAngleCursor", Cursor("AngleCursor", angle));
+        S("angleCursorPosObje", At(Build.Obj("AngleCursorPos", gauge.gameObject), 0.7f, -4, 10).transform);
+        var power = Build.Obj("PowerFilter", parent, false);
+        S("powerFilter", power);
+        S("efPowerCursor", Cursor("PowerCursor", parent));
+        var curve = Build.Obj("CurveFilter", parent, false);
+        S("curveFilter", curve);
+        S("efCurveCursor", Cursor("CurveCursor", parent));
+        var miss = Build.Obj("TimingMissRetry", parent, false);
+        Button(miss, "RetryButton", "もう一度 / Retry", t.TimingMissRetryButton);
+        S("timingMissRetry", miss);
+        S("turnCheckDialog", Build.Obj("TurnCheckDialog", root, false));
+        var again = Build.Obj("TutorialRetryDialog", root, false);
+        Button(again, "RetryButton", "もう一度 / Again", t.RetryTutorial);
+        Button(again, "NextButton", "次へ / Next", t.NameRegistertionActive);
+        S("tutorialReTryCheckDialog", again);
+        var name = Build.Obj("RegisterNameDialog", root, false);
+        S("registerInputField", Build.Add<InputField>(Build.Obj("NameInput", name)));
+        Button(name, "RandomButton", "ランダム / Random", t.NameRandom);
+        Button(name, "OkButton", "OK", t.NameRegistration);
+        S("registerNameDialog", name);
     }
 }

@@ -148,6 +148,7 @@ public static partial class Scenes
             ("dailyShopOpenDialog", Dlg("DailyShopOpenDialog", "233")), ("videoCoinGetDialog", Dlg("VideoCoinGetDialog", "230", close)) })
             Build.Set(hm, field, d);
         Build.Set(hm, "registerInputField", input);
+        OnlineScene(hm);
 
         // Settings: the dialog's script sits on its holder, the window opens from the header's button
         var setting = Build.Obj("Setting", canvas);
@@ -159,6 +160,7 @@ public static partial class Scenes
         Build.Set(sd, "notificationButtonList", OnOff(window, "Notification", "212", sd.NotificatioinChange));
         Build.Set(sd, "languageButtonText", TextOf(Button(Row(window, "Language", "213"), "Button", "", sd.LanguageChange)));
         Build.Set(sd, "qualityText", TextOf(Button(Row(window, "Quality", "214"), "Button", "", sd.QualityChange)));
+        SaveDataParts(canvas, window);
 
         // Review prompt and incentive: the script on an always-present holder, the dialog (texts from the server) inside
         var srd = Build.Obj("SecondRateDialog", canvas).AddComponent<SecondRateDialog>();
@@ -193,6 +195,7 @@ public static partial class Scenes
         Build.Set(ad.AddComponent<AdReward>(), "adLauncher", ad.AddComponent<AdLauncher>());
         Build.Obj("AdView", ad).AddComponent<AdfurikunMovieNativeAdView>().gameObject.AddComponent<AdfurikunMovieNativeAdViewUtility>();
 
+        HomeTutorialScene(canvas, hm, bm, em);
         Build.Set(hm, "homeObjects", pages);
         Build.Set(hm, "exitCancelObjectList", dialogs.Where(d => d != exit).ToList());
         foreach (var part in shared) Build.Fill(part);

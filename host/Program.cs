@@ -60,6 +60,9 @@ public static class HostApp
                     break;
                 case "scene": if (words.Length > 1) UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
                     output.WriteLine(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); break;
+                case "pause": StandIn.ApplicationPause(words[1] != "off"); break;
+                case "device": output.WriteLine("url: " + StandIn.LastOpenedUrl);
+                    foreach (var n in DeviceNotifications.Pending) output.WriteLine("notification " + n.id + " in " + n.delaySeconds + "s: " + n.title + " / " + n.message); break;
                 case "quit": Quit = true; break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }

@@ -43,6 +43,13 @@ namespace UnityEngine.Networking
 
         internal static void Listen() => active = true;
 
+        internal static void Reset()
+        {
+            list.Clear();
+            active = false;
+            ClientScene.readyConnection = null;
+        }
+
         internal static NetworkConnection AddLocalClient()
         {
             var conn = new NetworkConnection { connectionId = 0, isConnected = true };

@@ -20,6 +20,7 @@ namespace UnityEngine
             Application.Reset(dataFolder);
             SceneManager.active = new Scene("", -1);
             Resources.cache.Clear();
+            Networking.NetworkServer.Reset();
         }
         public static void RegisterScene(string name, Action build)
         {

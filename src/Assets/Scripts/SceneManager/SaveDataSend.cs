@@ -49,4 +49,19 @@ public class SaveDataSend : MonoBehaviour
             buttonCover.SetActive(false);
         });
     }
+
+    /// <summary>
+    /// 読み込みボタン(別の端末):入力したIDとパスワードでサーバーのデータを引き継ぎ、読み込み画面からやり直す
+    /// </summary>
+    public void Load()
+    {
+        UsedTakeover.Instance.LoadData((json) =>
+        {
+            bool ok = json.takeover != null && !string.IsNullOrEmpty(json.takeover.data);
+            failureDialog.SetActive(!ok);
+            if (!ok) return;
+            UsedUserSaveData.Instance.userSaveData.Load(json.takeover.data);
+            SceneChange.FadeInOut(SceneName.Load);
+        }, () => failureDialog.SetActive(true), inputChack[0].inputField.text, inputChack[1].inputField.text);
+    }
 }

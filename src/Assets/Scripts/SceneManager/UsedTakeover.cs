@@ -37,10 +37,10 @@ public class UsedTakeover
         Send("Register", false, success, failure, "name", name, "password", password, "data", data);
     }
 
-    /// <summary>サーバーの引き継ぎデータを取得、uidが無効ならUidMismatch</summary>
-    public void LoadData(Action<TakeoverCustomJson> success, Action failure)
+    /// <summary>サーバーの引き継ぎデータを取得、uidが無効ならUidMismatch(別の端末からはIDとパスワードで取得し、uidが発行される)</summary>
+    public void LoadData(Action<TakeoverCustomJson> success, Action failure, string name = null, string password = null)
     {
-        Send("LoadData", true, success, failure);
+        Send("LoadData", true, success, failure, "name", name, "password", password);
     }
 
     public void UpdateData(string data, Action<TakeoverCustomJson> success, Action failure)

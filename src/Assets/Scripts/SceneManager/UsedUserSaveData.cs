@@ -55,6 +55,24 @@ public class UserSaveData
         values.Add(Convert.ToString(value, CultureInfo.InvariantCulture));
     }
 
+    /// <summary>引き継いだデータ(ToJSONの形)をSaveDataに書き戻す、端末の通信用IDはそのまま</summary>
+    public void Load(string json)
+    {
+        JsonUtility.FromJsonOverwrite(json, this);
+        for (int i = 0; i < keys.Count && i < values.Count; i++)
+        {
+            var property = typeof(SaveData).GetProperty(keys[i], BindingFlags.Public | BindingFlags.Static);
+            if (property != null)
+            {
+                if (property.Name != nameof(SaveData.GenerateId) && property.Name != nameof(SaveData.OldGenerateId))
+                    property.SetValue(null, Convert.ChangeType(values[i], property.PropertyType, CultureInfo.InvariantCulture));
+                continue;
+            }
+            string name = keys[i].TrimEnd("0123456789".ToCharArray());
+            typeof(SaveData).GetMethod(name + "Record", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, new object[] { int.Parse(keys[i].Substring(name.Length)), int.Parse(values[i]) });
+        }
+    }
+
     public string ToJSON()
     {
         return JsonUtility.ToJson(this);

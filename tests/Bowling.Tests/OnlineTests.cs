@@ -1,0 +1,92 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+/// <summary>Online versus from Home: nobody else is online here, so the player hosts a room alone and a bot steps in.</summary>
+public class OnlineTests
+{
+    static void Search()
+    {
+        HomeTests.StartAtHome();
+        GameController.isTutorial = GameController.isOnePersonPlay = false;
+        SaveData.UserName = "Taro";
+        Play.Run("call HomeManager.OnLinePlayCheck", "frames 3");
+        Assert.True(HomeTests.Shown("HomeCanvas/Matching") && NetworkManagerCustom.IsWaiting);
+    }
+
+    static string Disconnected() => Play.Run("texts").Split('\n').FirstOrDefault(l => l.EndsWith("接続が切れました"))?.Split(": ")[1];
+
+    [Fact]
+    public void OnlineButtonHostsARoomAloneThenABotPlaysAndHomeFollows()
+    {
+        Search();
+        var room = NetworkManagerCustom.FinalRoomName.Split('*');
+        Assert.Equal(new[] { SaveData.GenerateId, "0", "0", "0", "0", "0" }, new[] { room[0].TrimEnd('&'), room[1], room[2], room[3], room[4], room[5] });
+        Assert.Equal(NetworkManagerCustom.IsSente, room[0].EndsWith("&"));
+        var me = Object.FindObjectOfType<NetworkPlayer>();
+        Assert.True(me.isLocalPlayer && NetworkServer.active && me.generateId == SaveData.GenerateId);
+
+        Assert.Equal("Home\n", Play.Run("wait 14", "scene"));
+        Assert.Equal("Game\n", Play.Run("wait 10", "scene"));
+        Assert.Contains("Name: " + MstDatas.GetBotMst(SaveData.StageSelect + 1).GetUserName, Play.Run("texts"));
+        Assert.True(NetworkManagerCustom.IsOffline && me == null);
+        Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
+    }
+
+    [Fact]
+    public void CancelOrForcedEscapeEndsTheSearch()
+    {
+        Search();
+        Play.Run("call HomeManager.MatchingCancelButton", "wait 20");
+        Assert.True(!HomeTests.Shown("HomeCanvas/Matching") && NetworkManagerCustom.IsOffline);
+        Assert.Equal("Home\n", Play.Run("scene"));
+
+        ServerSave.OnlineMatchingForceEscapeTime = 5;
+        try
+        {
+            Play.Run("call HomeManager.OnLinePlayCheck", "wait 6");
+            Assert.True(!HomeTests.Shown("HomeCanvas/Matching") && NetworkManagerCustom.IsOffline);
+            Assert.Equal("Home\n", Play.Run("wait 15", "scene"));
+        }
+        finally { ServerSave.OnlineMatchingForceEscapeTime = 60; }
+    }
+
+    [Fact]
+    public void SettersRecordOnTheLocalPlayerWhoIsNoEnemy()
+    {
+        Search();
+        Assert.False(NetworkManagerCustom.GetReady());
+        NetworkPlayer.SetReady(true);
+        NetworkPlayer.SetUserName("Taro");
+        NetworkPlayer.SetBattleId(3);
+        var me = Object.FindObjectOfType<NetworkPlayer>();
+        Assert.Equal((true, "Taro", 3), (me.isReady, me.userName, me.battleId));
+        Assert.True(NetworkManagerCustom.GetReady() && NetworkManagerCustom.GetBattleId() == 3);
+        Assert.Equal("", NetworkManagerCustom.GetEnemyUserName());
+        Play.Run("call HomeManager.MatchingCancelButton");
+    }
+
+    [Fact]
+    public void DisconnectWinsForTheOneLeftOnceAndMatchingCountsRates()
+    {
+        Search();
+        Play.Run("wait 25");
+        NetworkManagerCustom.Instance.DisconnectResult();
+        NetworkManagerCustom.Instance.DisconnectResult(false);
+        Assert.Equal("相手の接続が切れました", Disconnected());
+
+        Play.Run("call GameController.NetworkRetryAnother", "frames 3");
+        NetworkManagerCustom.Instance.OnClientDisconnect(NetworkManagerCustom.Instance.client.connection);
+        Assert.Equal("あなたの接続が切れました", Disconnected());
+        Play.Run("call GameController.NetworkRetryAnother", "frames 3");
+        NetworkManagerCustom.Instance.OnServerDisconnect(NetworkManagerCustom.Instance.client.connection);
+        Assert.True(Disconnected() == "相手の接続が切れました" && !NetworkServer.active);
+        GameController.OnlineMode = false;
+
+        var point = new MatchingNumberPoint(501, 1000, 0);
+        point.AddNumJudge(700);
+        point.AddNumJudge(1200);
+        Assert.Equal(1, point.Point);
+    }
+}
