@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         private List<D> Calls => calls ??= new List<D>();
         protected D[] Listeners => Calls.ToArray();
         public void AddListener(D call) => Calls.Add(call);
-        public void RemoveListener(D call) => Calls.Remove(call);
-        public void RemoveAllListeners() => Calls.Clear();
     }
 
     [Serializable]

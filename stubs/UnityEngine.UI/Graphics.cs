@@ -24,7 +24,6 @@ namespace UnityEngine.UI
     {
         internal readonly List<Vector3> positions = new();
         internal readonly List<Color> colors = new();
-        public int currentVertCount => positions.Count;
         public void Clear() { positions.Clear(); colors.Clear(); }
         internal void AddVert(Vector3 position, Color color) { positions.Add(position); colors.Add(color); }
     }
@@ -35,7 +34,6 @@ namespace UnityEngine.UI
         [System.NonSerialized] VertexHelper mesh;
 
         public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
 
         protected override void OnEnable() { base.OnEnable(); SetAllDirty(); }
@@ -64,7 +62,6 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get; set; }
-        public int fontSize { get; set; } = 14;
         protected override void OnPopulateMesh(VertexHelper vh) => vh.Clear(); // glyphs are not laid out here
     }
 

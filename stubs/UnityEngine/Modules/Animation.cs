@@ -26,11 +26,8 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length => 1f;
         public float speed { get; internal set; }
-        public bool loop => false;
         public int fullPathHash => Animator.StringToHash("Base Layer." + state);
         public int nameHash => fullPathHash;
-        public int shortNameHash => Animator.StringToHash(state ?? "");
-        public bool IsName(string name) => name == state || name == "Base Layer." + state;
     }
 
     public class Animator : Behaviour
@@ -51,8 +48,6 @@ namespace UnityEngine
             set { if (controller != value) { controller = value; reset = true; } }
         }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
 
         // Stands for an event keyed in the state's clip: sent with SendMessage when normalizedTime passes `normalizedTime`.
         public void AddEvent(string stateName, float normalizedTime, string functionName, object argument = null)
@@ -70,7 +65,7 @@ namespace UnityEngine
         }
 
         void OnEnable() { if (reset) Enter(DefaultState, 0f, null); }
-        void OnDisable() { if (!keepAnimatorControllerStateOnDisable) reset = true; }
+        void OnDisable() { reset = true; }
 
         string DefaultState => controller?.DefaultState ?? "";
 
@@ -98,18 +93,6 @@ namespace UnityEngine
             var name = stateNameHash == 0 ? "" : KnownStates().FirstOrDefault(s => StringToHash(s) == stateNameHash || StringToHash("Base Layer." + s) == stateNameHash);
             if (name != null) Play(name, layer, normalizedTime);
         }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-            => Play(stateName, layer, normalizedTime);
-
-        public void SetTrigger(string name)
-        {
-            parameters[name] = true;
-            var target = Transition(name) ?? (KnownStates().Contains(name) ? name : null);
-            if (target == null) return;
-            parameters.Remove(name);
-            Enter(target, 0f, null);
-        }
-        public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetBool(string name, bool value)
         {
             bool was = GetBool(name);
@@ -118,20 +101,12 @@ namespace UnityEngine
             else if (!value && enteredBy == name) Enter(DefaultState, 0f, null);
         }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         string Transition(string parameter) => runtimeAnimatorController?.transitions.FirstOrDefault(t => t.parameter == parameter).state;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo { state = state ?? "", normalizedTime = time, speed = speed };
-
-        public void Rebind()
-        {
-            parameters.Clear();
-            Enter(DefaultState, 0f, null);
-        }
 
         public void Update(float deltaTime)
         {

@@ -7,13 +7,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
-    }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
@@ -80,7 +73,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         protected override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : base.LocalBounds;
     }
 
@@ -92,13 +84,10 @@ namespace UnityEngine
         public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
         public Vector3 centerOfMass { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
@@ -113,31 +102,16 @@ namespace UnityEngine
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += Change(torque, mode, mass); }
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
         public void Sleep() { v = w = Vector3.zero; sleeping = true; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
-
-        static Vector3 Freeze(Vector3 a, RigidbodyConstraints c, int shift) => new Vector3(
-            ((int)c & (2 << shift)) != 0 ? 0 : a.x, ((int)c & (4 << shift)) != 0 ? 0 : a.y, ((int)c & (8 << shift)) != 0 ? 0 : a.z);
 
         internal void Step(float dt)
         {
             if (isKinematic || sleeping) return;
-            v = Freeze(v, constraints, 0) * Math.Max(0f, 1f - drag * dt);
-            w = Vector3.ClampMagnitude(Freeze(w, constraints, 3) * Math.Max(0f, 1f - angularDrag * dt), maxAngularVelocity);
+            v = v * Math.Max(0f, 1f - drag * dt);
+            w = Vector3.ClampMagnitude(w * Math.Max(0f, 1f - 0.05f * dt), maxAngularVelocity);
             if (v != Vector3.zero) transform.position += v * dt;
             if (w != Vector3.zero) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
         }
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -146,10 +120,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; }
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public struct Ray
@@ -175,7 +145,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new();
         static readonly Dictionary<(Type, string), bool> receivers = new();
@@ -202,7 +171,6 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra == null && rb == null || ra == rb) continue;
                     if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if ((ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
                     if (bounds[i].Intersects(bounds[j])) now.Add(a.id < b.id ? (a, b) : (b, a));
                 }
             var before = touching;
@@ -223,18 +191,7 @@ namespace UnityEngine
         {
             if (!self.Active) return;
             string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
-            object arg = other;
-            if (!trigger)
-            {
-                var bs = self.bounds; var bo = other.bounds;
-                var point = (Vector3.Max(bs.min, bo.min) + Vector3.Min(bs.max, bo.max)) * 0.5f;
-                Vector3 vs = self.attachedRigidbody?.velocity ?? Vector3.zero, vo = other.attachedRigidbody?.velocity ?? Vector3.zero;
-                arg = new Collision
-                {
-                    collider = other, relativeVelocity = vs - vo,
-                    contacts = new[] { new ContactPoint { point = point, normal = (bs.center - bo.center).normalized, thisCollider = self, otherCollider = other } },
-                };
-            }
+            object arg = trigger ? other : new Collision { collider = other };
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
@@ -279,8 +236,6 @@ namespace UnityEngine
                 if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && Cast(c, ray, maxDistance, out var h)) hits.Add(h);
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {

@@ -26,7 +26,6 @@ namespace UnityEngine
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         Color[] Pixels => pixels ??= Enumerable.Repeat(Color.white, Math.Max(0, width * height)).ToArray();
-        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? Pixels[y * width + x] : Color.clear;
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
@@ -43,14 +42,7 @@ namespace UnityEngine
         public int antiAliasing { get; set; } = 1;
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
-    }
+    public class Sprite : Object { }
 
     public class Mesh : Object
     {
@@ -77,9 +69,7 @@ namespace UnityEngine
             var p = props.FirstOrDefault(x => x.key == key);
             if (p == null) props.Add(new Prop { key = key, value = value }); else p.value = value;
         }
-        public bool HasProperty(string name) => Get(name) != null;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetColor(string name, Color value) => Set(name, value);
         public Color GetColor(string name) => Get(name) is Color c ? c : Color.white;
         public void SetFloat(string name, float value) => Set(name, value);
@@ -93,10 +83,8 @@ namespace UnityEngine
         Material[] shared = new Material[0];
         bool instanced;
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
 
         public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])(value ?? new Material[0]).Clone(); instanced = false; } }
-        public Material sharedMaterial { get => shared.FirstOrDefault(); set => SetFirst(value, false); }
         public Material[] materials
         {
             get
@@ -137,14 +125,12 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
         protected override Bounds LocalBounds => sharedMesh?.bounds ?? base.LocalBounds;
     }
 
@@ -152,18 +138,13 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
         public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool useWorldSpace { get; set; } = true;
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
-        public void SetPositions(Vector3[] positions) { for (int i = 0; i < Math.Min(positions.Length, points.Length); i++) points[i] = positions[i]; }
     }
 
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
     }
 
     public class ReflectionProbe : Behaviour
@@ -187,10 +168,8 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
@@ -224,11 +203,6 @@ namespace UnityEngine
             float nx = half.x != 0 ? local.x / half.x : 0f, ny = half.y != 0 ? local.y / half.y : 0f;
             return new Vector3(r.x + (nx + 1f) * 0.5f * r.width, r.y + (ny + 1f) * 0.5f * r.height, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 p)
-        {
-            var r = PixelRect;
-            return ScreenToWorldPoint(new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z));
-        }
         public Ray ScreenPointToRay(Vector3 p)
         {
             var origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
@@ -238,10 +212,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
         public static string[] names => new[] { "Low", "Medium", "High" };
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Math.Clamp(index, 0, names.Length - 1);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { }
         public static int antiAliasing { get; set; }
     }
 }
