@@ -41,7 +41,6 @@ namespace UnityEngine.UI
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        [SerializeField] int m_CharacterLimit;
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
         [SerializeField] OnChangeEvent m_OnValueChanged = new();
@@ -52,7 +51,6 @@ namespace UnityEngine.UI
         public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public bool isFocused { get; private set; }
-        public int characterLimit { get => m_CharacterLimit; set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
 
         public string text
         {
@@ -60,7 +58,6 @@ namespace UnityEngine.UI
             set
             {
                 value ??= "";
-                if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
                 if (m_Text == value) return;
                 m_Text = value;
                 UpdateLabel();
@@ -77,13 +74,6 @@ namespace UnityEngine.UI
         }
 
         public void ActivateInputField() { if (isActiveAndEnabled && IsInteractable()) isFocused = true; }
-
-        public void DeactivateInputField()
-        {
-            if (!isFocused) return;
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
 
         public void OnSelect(BaseEventData eventData) => ActivateInputField();
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
         float alphaField = 1f;
         public float alpha { get => alphaField; set => alphaField = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
     }
 }

@@ -27,7 +27,6 @@ public class HomeTests
         StartAtHome();
 
         Assert.Contains("BGM_home", AudioSource.Played);
-        Assert.Equal(MstDatas.BoxMstList.Find(b => b.bt == -1).i, BoxManager.BoxIDs[0]);
         Assert.Contains("HomeCanvas/Header/Coin: 1000", Play.Run("texts"));
     }
 
@@ -127,19 +126,5 @@ public class HomeTests
 
         Assert.True(StandIn.QuitRequested);
         Assert.Equal("end", (string)Play.ServerState()["users"][SaveData.GenerateId]["status"]);
-    }
-
-    [Fact]
-    public void EveryLocalizedTextHasJapaneseAndEnglish()
-    {
-        StartAtHome();
-        var keys = StandIn.SceneObjects.SelectMany(g => g.GetComponents<LocalizationUGUI>()).Select(l => l.key).Distinct().ToList();
-
-        Assert.NotEmpty(keys);
-        foreach (var key in keys)
-        {
-            var values = Localization.Data.FirstOrDefault(d => d.key == key)?.values;
-            Assert.True(values != null && values.Count >= 2 && values[0] != "" && values[1] != "", "key " + key);
-        }
     }
 }

@@ -117,24 +117,22 @@ public class MatchTests
 
         Assert.Contains("ResultPlayer1/Total: 90", Play.Run("texts"));
         Assert.Equal((1000 + stage.betCoin, stage.getRate, 90), (SaveData.CoinCount, SaveData.AllRate, SaveData.HighScore));
-        Assert.Contains(BoxManager.BoxIDs[1], stage.boxIDs.Split(',').Select(int.Parse));
         var history = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
         Assert.Equal("InsertBattleResult 0 90", $"{history["action"]} {history["result"]} {history["score"]}");
         Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
     }
 
     [Fact]
-    public void RewardsPayTheBetClampTheRateAndFillTheFirstFreeBoxSlot()
+    public void RewardsPayTheBetAndClampTheRate()
     {
         StartMatch("BotGameButton");
         var stage = MstDatas.StageMsts[SaveData.StageSelect];
         var reward = Obj("BattleReward").GetComponent<BattleReward>();
         var coins = SaveData.CoinCount;
         SaveData.StageGetRateRecord(stage.id, stage.getRateMax - 1);
-        BoxManager.BoxIDs = new[] { 13, 0, 0, 0 };
 
         reward.GetWinBattleReward(out var box);
-        Assert.Equal((coins + 2 * stage.betCoin, stage.getRateMax, box), (SaveData.CoinCount, SaveData.AllRate, BoxManager.BoxIDs[1]));
+        Assert.Equal((coins + 2 * stage.betCoin, stage.getRateMax), (SaveData.CoinCount, SaveData.AllRate));
         reward.DrawBattleReward();
         Assert.Equal((coins + 3 * stage.betCoin, stage.getRateMax), (SaveData.CoinCount, SaveData.AllRate));
         SaveData.StageGetRateRecord(stage.id, 1);

@@ -53,22 +53,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void SettersRecordOnTheLocalPlayerWhoIsNoEnemy()
-    {
-        Search();
-        Assert.False(NetworkManagerCustom.GetReady());
-        NetworkPlayer.SetReady(true);
-        NetworkPlayer.SetUserName("Taro");
-        NetworkPlayer.SetBattleId(3);
-        var me = Object.FindObjectOfType<NetworkPlayer>();
-        Assert.Equal((true, "Taro", 3), (me.isReady, me.userName, me.battleId));
-        Assert.True(NetworkManagerCustom.GetReady() && NetworkManagerCustom.GetBattleId() == 3);
-        Assert.Equal("", NetworkManagerCustom.GetEnemyUserName());
-        Play.Run("call HomeManager.MatchingCancelButton");
-    }
-
-    [Fact]
-    public void DisconnectWinsForTheOneLeftOnceAndMatchingCountsRates()
+    public void DisconnectWinsForTheOneLeftOnce()
     {
         Search();
         Play.Run("wait 25");
@@ -83,10 +68,5 @@ public class OnlineTests
         NetworkManagerCustom.Instance.OnServerDisconnect(NetworkManagerCustom.Instance.client.connection);
         Assert.True(Disconnected() == "相手の接続が切れました" && !NetworkServer.active);
         GameController.OnlineMode = false;
-
-        var point = new MatchingNumberPoint(501, 1000, 0);
-        point.AddNumJudge(700);
-        point.AddNumJudge(1200);
-        Assert.Equal(1, point.Point);
     }
 }

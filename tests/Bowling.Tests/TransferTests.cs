@@ -112,11 +112,10 @@ public class TransferTests
     {
         StandIn.Reset(Play.NewFolder());
         string Day(int back) => DateTime.Now.AddDays(-back).ToString("yyyyMMdd");
-        int reported = 0;
-        var login = new ContinuousMeasurement(8, 24, "Login_8_24", days => reported = days);
+        var login = new ContinuousMeasurement(8, 24, "Login_8_24", null);
         PlayerPrefs.SetString("Login_8_24_Last", Day(1));
         PlayerPrefs.SetInt("Login_8_24_Days", 7);
-        Assert.Equal((8, 8), (login.Measure(), reported));
+        Assert.Equal(8, login.Measure());
         Assert.Equal(8, login.Measure());
         PlayerPrefs.SetString("Login_8_24_Last", Day(2));
         Assert.Equal(1, login.Measure());

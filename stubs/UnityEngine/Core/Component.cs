@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -117,10 +116,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool doneField;
-        internal float progressField;
         internal bool allowActivation = true;
         public virtual bool isDone => doneField;
-        public virtual float progress => doneField ? 1f : progressField;
         public bool allowSceneActivation { get => allowActivation; set => allowActivation = value; }
         internal void Complete() => doneField = true;
     }

@@ -93,7 +93,6 @@ namespace UnityEngine
                     if (d.due <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
                 foreach (var p in pendingLoads.ToArray())
                     if (p.op.allowSceneActivation) { pendingLoads.Remove(p); LoadScene(p.scene); p.op.Complete(); }
-                    else p.op.progressField = 0.9f;
                 Guard(() => Input.InternalEndFrame());
             }
             finally { inFrame = false; }

@@ -113,15 +113,6 @@ namespace UnityEngine
         }
 
         Rect ParentRect => parentField is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
-        Vector2 AnchorPoint
-        {
-            get
-            {
-                var pr = ParentRect;
-                var a = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
-                return new Vector2(pr.x + pr.width * a.x, pr.y + pr.height * a.y);
-            }
-        }
         public Rect rect
         {
             get
@@ -130,11 +121,6 @@ namespace UnityEngine
                 var size = Vector2.Scale(new Vector2(pr.width, pr.height), anchorMax - anchorMin) + sizeDelta;
                 return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
             }
-        }
-        public Vector2 anchoredPosition
-        {
-            get { var a = AnchorPoint; return new Vector2(localPosition.x - a.x, localPosition.y - a.y); }
-            set { var a = AnchorPoint; localPosition = new Vector3(a.x + value.x, a.y + value.y, localPosition.z); }
         }
     }
 }

@@ -78,7 +78,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) { lock (gate) return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) { if (Data.Remove(key)) Write(); } }
         public static void DeleteAll() { lock (gate) { Data.Clear(); Write(); } }
         public static void Save() { lock (gate) { _ = Data; Write(); } }

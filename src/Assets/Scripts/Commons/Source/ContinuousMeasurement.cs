@@ -7,18 +7,11 @@ using UnityEngine;
 /// </summary>
 public class ContinuousMeasurement
 {
-    private readonly int fromDay;
-    private readonly int toDay;
     private readonly string key;
-    private readonly Action<int> inRangeAction;
 
-    /// <param name="inRangeAction">連続日数がfromDay～toDayのとき日数を渡して呼ぶ</param>
     public ContinuousMeasurement(int fromDay, int toDay, string key, Action<int> inRangeAction = null)
     {
-        this.fromDay = fromDay;
-        this.toDay = toDay;
         this.key = key;
-        this.inRangeAction = inRangeAction;
     }
 
     private int Days
@@ -42,11 +35,6 @@ public class ContinuousMeasurement
         int days = last == yesterday ? Days + 1 : 1;
         PlayerPrefs.SetInt(key + "_Days", days);
         PlayerPrefs.SetString(key + "_Last", today);
-
-        if (inRangeAction != null && days >= fromDay && days <= toDay)
-        {
-            inRangeAction(days);
-        }
         return days;
     }
 }

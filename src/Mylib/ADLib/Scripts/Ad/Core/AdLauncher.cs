@@ -28,7 +28,7 @@ namespace JALNEDOR.Ad
         }
 
         /// <summary>
-        /// 重みで広告を選ぶ
+        /// 最初の広告を選ぶ
         /// </summary>
         private AdViewBase Select()
         {
@@ -36,14 +36,6 @@ namespace JALNEDOR.Ad
             if (list == null || list.Length == 0)
             {
                 return GetComponentInChildren<AdViewBase>();
-            }
-            int total = 0;
-            foreach (var p in list) total += p.weight;
-            int r = Random.Range(0, total);
-            foreach (var p in list)
-            {
-                r -= p.weight;
-                if (r < 0) return p.adView;
             }
             return list[0].adView;
         }

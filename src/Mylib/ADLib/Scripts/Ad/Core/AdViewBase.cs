@@ -50,12 +50,6 @@ namespace JALNEDOR.Ad
             foreach (var e in _iAdEventList.ToArray()) e.OnAdLoaded(args);
         }
 
-        protected void OnAdFailedToLoad(params object[] args)
-        {
-            AdStatus = AdStatus.None;
-            foreach (var e in _iAdEventList.ToArray()) e.OnAdFailedToLoad(args);
-        }
-
         protected void OnAdOpening(params object[] args)
         {
             foreach (var e in _iAdEventList.ToArray()) e.OnAdOpening(args);
@@ -64,11 +58,6 @@ namespace JALNEDOR.Ad
         protected void OnAdClosed(params object[] args)
         {
             foreach (var e in _iAdEventList.ToArray()) e.OnAdClosed(args);
-        }
-
-        protected void OnAdLeavingApplication(params object[] args)
-        {
-            foreach (var e in _iAdEventList.ToArray()) e.OnAdLeavingApplication(args);
         }
 
         protected void OnAdRewarded(params object[] args)

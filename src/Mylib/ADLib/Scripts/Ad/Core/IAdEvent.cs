@@ -39,10 +39,5 @@ namespace JALNEDOR.Ad
         /// 表示する広告
         /// </summary>
         public AdViewBase adView;
-
-        /// <summary>
-        /// 選ばれる重み
-        /// </summary>
-        public int weight = 1;
     }
 }
