@@ -2,6 +2,8 @@
 // the characters and their motions, the cameras, and the match UI (gauge, score sheet, header, result, ball change).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using JALNEDOR.Ad;
 
@@ -104,6 +106,18 @@ public static partial class Scenes
     }
 
     static Text Line(GameObject parent, string name) => Label(parent, name, "");
+
+    /// <summary>A control held down and let go (EventTrigger's pointer down and up).</summary>
+    static void Hold(GameObject parent, string name, UnityAction<BaseEventData> down, UnityAction<BaseEventData> up)
+    {
+        var trigger = Build.Obj(name, parent).AddComponent<EventTrigger>();
+        foreach (var (id, action) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(action);
+            trigger.triggers.Add(entry);
+        }
+    }
 
     /// <summary>Game: GameController and all that it points to.</summary>
     static void GameScene()
@@ -210,8 +224,14 @@ public static partial class Scenes
         var pauseButton = Button(operation, "PauseButton", "II", () => pauseDialog.SetActive(true));
         Button(pauseDialog, "ResumeButton", "再開 / Resume", () => pauseDialog.SetActive(false));
         Button(pauseDialog, "ResignButton", "投了 / Resign", gc.Resignation);
+        var settings = Settings(canvasRoot, Dialog(canvasRoot, "SettingWindow", null, ("CloseButton", "215", null)), gc);
+        Btn(pauseDialog, "SettingButton", "209", Build.Add<DialogOpenClose>(settings).Open);
         Button(operation, "RightCurveButton", "カーブ右 / Curve right", gc.RightCurveButton);
         Button(operation, "LeftCurveButton", "カーブ左 / Curve left", gc.LeftCurveButton);
+        // held down and let go: the pull on the lane and the ball-position buttons
+        Hold(operation, "FlickArea", _ => gc.FlickThrowDown(), _ => gc.FlickThrowUp());
+        Hold(operation, "RightMoveButton", _ => gc.RightMoveStart(), _ => gc.RightMoveEnd());
+        Hold(operation, "LeftMoveButton", _ => gc.LeftMoveStart(), _ => gc.LeftMoveEnd());
         var ballButtons = new[] { Button(operation, "BallChangeButton1", "ボール / Ball", gc.BallChangeDialogButton), Button(operation, "BallChangeButton2", "ボール / Ball", gc.BallChangeDialogButton) };
 
         // Gauge: the aim pivot below the touch, the swinging arrow and the target cursor side by side; timing appeals.
@@ -304,6 +324,7 @@ public static partial class Scenes
         Build.Set(node, "frameSprites", Sprites(3));
         Build.Set(node, "raritySprites", Sprites(3));
         Build.Set(node, "levelText", Line(node.gameObject, "Level"));
+        Build.Add<Button>(node.gameObject).onClick.AddListener(node.SelectButton);
         var select = Part<Image>(node.gameObject, "SelectIcon");
         Label(select.gameObject, "Text", "使用中 / In use");
         Build.Set(node, "selectIcon", select);
@@ -406,7 +427,11 @@ public static partial class Scenes
         S("networkSuccessDialog", Build.Obj("NetworkSuccessDialog", canvasRoot, false));
         S("networkDisconnectDialog", Build.Obj("NetworkDisconnectDialog", canvasRoot, false));
         S("networkRetryDialog", Build.Obj("NetworkRetryDialog", canvasRoot, false));
-        S("debugParent", Build.Obj("Debug", canvasRoot, false));
+        var debug = Build.Obj("Debug", canvasRoot, false);
+        S("debugParent", debug);
+        var qualityDropdown = Build.Add<Dropdown>(Build.Obj("QualityDropdown", debug));
+        qualityDropdown.onValueChanged.AddListener(_ => gc.QualityDropdownChange());
+        S("qualityDropdown", qualityDropdown);
 
         foreach (Component c in new Component[] { gc, player, ball, gauge, cameraMove, frameChenge, scoreManager, result, ballChange, tutorial, pinSetter, meshCheck })
             Build.Fill(c);

@@ -56,15 +56,21 @@ public static partial class Scenes
         Build.Fill(em);
     }
 
-    /// <summary>The item dialog's equip and level-up buttons (the filter over level-up when exp is short), its rarity icons.</summary>
+    /// <summary>The item dialog's equip and level-up buttons (the filter over level-up when exp is short), the daily shop's buy button, its rarity icons.</summary>
     static void InfoPage(ItemInformationDialog info)
     {
         var d = info.gameObject;
         Build.Set(info, "raritySprite", Sprites(3));
-        Build.Set(info, "setButton", Btn(d, "SetButton", "201", info.ItemSet));
-        var levelUp = Set(info, "levelUpButton", Btn(d, "LevelUpButton", "261", info.ItemLevelUp));
+        var equip = Set(info, "equipParent", Build.Obj("EquipParent", d));
+        Build.Set(info, "setButton", Btn(equip, "SetButton", "201", info.ItemSet));
+        var levelUp = Set(info, "levelUpButton", Btn(equip, "LevelUpButton", "261", info.ItemLevelUp));
         Build.Set(info, "useCoinText", Value(levelUp.gameObject, "UseCoin", "16"));
-        Build.Set(info, "levelUpButtonFilter", Btn(d, "LevelUpButtonFilter", null, info.NotEnoughExpActive));
+        Build.Set(info, "levelUpButtonFilter", Btn(equip, "LevelUpButtonFilter", null, info.NotEnoughExpActive));
+        var daily = Set(info, "dailyParent", Build.Obj("DailyParent", d));
+        var buy = Set(info, "buySelect", Build.Obj("BuySelect", daily));
+        Build.Set(info, "getExpText", Label(daily, "GetExp", ""));
+        Build.Set(info, "soldOutParent", Build.Obj("SoldOut", daily));
+        Build.Set(info, "buyCountText", Value(Btn(buy, "BuyButton", "275", info.BuySelect).gameObject, "Price", "16"));
         var notEnough = Build.Add<Animator>(Build.Obj("NotEnoughExp", d, false));
         Build.Set(info, "notEnoughExpDialog", notEnough);
         Build.Set(info, "notEnoughExpText", Label(notEnough.gameObject, "Text", ""));

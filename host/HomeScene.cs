@@ -150,16 +150,9 @@ public static partial class Scenes
         Build.Set(hm, "registerInputField", input);
         OnlineScene(hm);
 
-        // Settings: the dialog's script sits on its holder, the window opens from the header's button
-        var setting = Build.Obj("Setting", canvas);
-        var window = Inner(setting, Dlg("Window", null, close));
+        // Settings: the window opens from the header's button
+        var window = Settings(canvas, Dlg("Window", null, close), null);
         Btn(header, "SettingButton", "209", Build.Add<DialogOpenClose>(window).Open);
-        var sd = setting.AddComponent<SettingDialog>();
-        Build.Set(sd, "bgmButtonList", OnOff(window, "Bgm", "210", sd.BGMChange));
-        Build.Set(sd, "seButtonList", OnOff(window, "Se", "211", sd.SEChange));
-        Build.Set(sd, "notificationButtonList", OnOff(window, "Notification", "212", sd.NotificatioinChange));
-        Build.Set(sd, "languageButtonText", TextOf(Button(Row(window, "Language", "213"), "Button", "", sd.LanguageChange)));
-        Build.Set(sd, "qualityText", TextOf(Button(Row(window, "Quality", "214"), "Button", "", sd.QualityChange)));
         SaveDataParts(canvas, window);
 
         // Review prompt and incentive: the script on an always-present holder, the dialog (texts from the server) inside
@@ -201,6 +194,20 @@ public static partial class Scenes
         foreach (var part in shared) Build.Fill(part);
         Build.Fill(hm);
         Build.Activate();
+    }
+
+    /// <summary>Settings: the dialog's script sits on its holder, its window holds BGM, SE, notification, language and quality.</summary>
+    static GameObject Settings(GameObject canvas, GameObject window, GameController gameController)
+    {
+        var sd = Build.Obj("Setting", canvas).AddComponent<SettingDialog>();
+        Inner(sd.gameObject, window);
+        Build.Set(sd, "gameController", gameController);
+        Build.Set(sd, "bgmButtonList", OnOff(window, "Bgm", "210", sd.BGMChange));
+        Build.Set(sd, "seButtonList", OnOff(window, "Se", "211", sd.SEChange));
+        Build.Set(sd, "notificationButtonList", OnOff(window, "Notification", "212", sd.NotificatioinChange));
+        Build.Set(sd, "languageButtonText", TextOf(Button(Row(window, "Language", "213"), "Button", "", sd.LanguageChange)));
+        Build.Set(sd, "qualityText", TextOf(Button(Row(window, "Quality", "214"), "Button", "", sd.QualityChange)));
+        return window;
     }
 
     /// <summary>An information dialog: the script on the dialog (hidden at start) that opens and closes itself.</summary>

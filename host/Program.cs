@@ -1,11 +1,13 @@
 // The host: does the Unity player's part (Unity is not here). It builds each scene's objects (Scenes.cs),
 // runs the frame loop of the engine stand-in and passes the player's commands (one a line) to the game.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class HostApp
@@ -54,15 +56,14 @@ public static class HostApp
                 case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                 case "mouse": Input.HostMouse(words[1], float.Parse(words[2]), float.Parse(words[3])); break;
                 case "key": Input.HostKey(words[1]); break;
-                case "tap": Find(words[1]).GetComponent<Button>().OnPointerClick(null); break;
+                case "tap": foreach (var handler in Find(words[1]).GetComponents<IPointerClickHandler>()) handler.OnPointerClick(null); break;
                 case "tilt":
                     foreach (var name in words.Skip(1)) Find(name).transform.rotation = Quaternion.Euler(90, 0, 0);
                     break;
                 case "scene": if (words.Length > 1) UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
                     output.WriteLine(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name); break;
                 case "pause": StandIn.ApplicationPause(words[1] != "off"); break;
-                case "device": output.WriteLine("url: " + StandIn.LastOpenedUrl);
-                    foreach (var n in DeviceNotifications.Pending) output.WriteLine("notification " + n.id + " in " + n.delaySeconds + "s: " + n.title + " / " + n.message); break;
+                case "device": Device(output); break;
                 case "quit": Quit = true; break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }
@@ -71,10 +72,21 @@ public static class HostApp
         {
             output.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message);
         }
-        if (StandIn.QuitRequested) Quit = true;
+        // the game quit: the host ends, showing what the device was left with
+        if (StandIn.QuitRequested && !Quit)
+        {
+            Quit = true;
+            Device(output);
+        }
     }
 
-    /// <summary>What a UI button's persistent listener does: calls a public method of the scene's active instance.</summary>
+    static void Device(TextWriter output)
+    {
+        output.WriteLine("url: " + StandIn.LastOpenedUrl);
+        foreach (var n in DeviceNotifications.Pending) output.WriteLine("notification " + n.id + " in " + n.delaySeconds + "s: " + n.title + " / " + n.message);
+    }
+
+    /// <summary>What a control's persistent listener does: calls a public method of the scene's active instance, when an active control calls it.</summary>
     static void Call(string target, string[] args, TextWriter output)
     {
         var dot = target.LastIndexOf('.');
@@ -85,11 +97,40 @@ public static class HostApp
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length)
             ?? throw new InvalidOperationException("no method " + target + " with " + args.Length + " arguments");
+        if (!Listeners().Any(listener => Calls(listener.Method, method))) throw new InvalidOperationException("no active control calls " + target);
         var values = method.GetParameters().Select((p, i) => args[i] == "null" && !p.ParameterType.IsValueType ? null : p.ParameterType.IsEnum
             ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         var result = method.Invoke(instance, values);
         if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)(object)instance).StartCoroutine(routine);
         else if (result != null) output.WriteLine(result);
+    }
+
+    /// <summary>The listeners of the scene's active controls: what a tap, a pick or a typed text runs.</summary>
+    static IEnumerable<Delegate> Listeners() => StandIn.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).SelectMany(c => c switch
+    {
+        Button b => b.onClick.Listeners,
+        InputField f => f.onValueChanged.Listeners.Concat<Delegate>(f.onEndEdit.Listeners),
+        Dropdown d => d.onValueChanged.Listeners,
+        EventTrigger t => t.triggers.SelectMany(e => e.callback.Listeners),
+        _ => new Delegate[0]
+    });
+
+    /// <summary>Whether a listener is the method or, a scene's lambda, calls it (a persistent call with its argument).</summary>
+    static bool Calls(MethodInfo listener, MethodInfo method)
+    {
+        bool Same(MethodInfo m) => m != null && m.GetBaseDefinition().Module == method.GetBaseDefinition().Module && m.GetBaseDefinition().MetadataToken == method.GetBaseDefinition().MetadataToken;
+        if (Same(listener) || listener.Module != typeof(HostApp).Module) return Same(listener);
+        var il = listener.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+        for (int i = 0; i + 4 < il.Length; i++)
+        {
+            if (il[i] != 0x28 && il[i] != 0x6F) continue; // call, callvirt
+            try
+            {
+                if (Same(listener.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)) as MethodInfo)) return true;
+            }
+            catch (ArgumentException) { }
+        }
+        return false;
     }
 
     static void Texts(TextWriter output)
@@ -106,15 +147,27 @@ public static class HostApp
 
     static void Type(string path, string text)
     {
-        var field = Find(path).GetComponent<InputField>();
+        var go = Find(path);
+        var dropdown = go.GetComponent<Dropdown>();
+        if (dropdown != null)
+        {
+            var option = dropdown.options.FindIndex(o => o.text == text);
+            dropdown.value = option >= 0 ? option : int.Parse(text);
+            return;
+        }
+        var field = go.GetComponent<InputField>();
         field.text = text;
         field.onEndEdit.Invoke(text);
     }
 
+    /// <summary>The active object at a path; PATH#N is the N-th of those (rows cloned from one template share a name).</summary>
     static GameObject Find(string path)
     {
-        var go = StandIn.SceneObjects.FirstOrDefault(g => g.activeInHierarchy && (Path(g.transform) == path || Path(g.transform).EndsWith("/" + path)));
-        return go ?? throw new InvalidOperationException("no object " + path);
+        var hash = path.LastIndexOf('#');
+        var n = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 1;
+        if (hash > 0) path = path.Substring(0, hash);
+        var go = StandIn.SceneObjects.Where(g => g.activeInHierarchy && (Path(g.transform) == path || Path(g.transform).EndsWith("/" + path))).Skip(n - 1).FirstOrDefault();
+        return go ?? throw new InvalidOperationException("no object " + path + (n > 1 ? "#" + n : ""));
     }
 
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;

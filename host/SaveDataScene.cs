@@ -65,7 +65,7 @@ public static partial class Scenes
         foreach (var field in new[] { "_titleText", "_descriptionText", "_exampleMailAddressText", "_errorText" })
             Build.Set(cm, field, Label(contact, field.Substring(1, field.Length - 5), ""));
         Button(contact, "SendButton", "送信", cm.OpenMailer);
-        Button(window, "ContactButton", "お問い合わせ", () => contact.SetActive(true));
+        Btn(window, "ContactButton", "274", () => contact.SetActive(true));
     }
 
     static InputField Input(GameObject parent)

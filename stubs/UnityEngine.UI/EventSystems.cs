@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity is not here): UIBehaviour, the EventSystem, event data and the handler interfaces the game implements; UI raycasts are not rebuilt (the host taps UI through `call` and onClick).
+// Stand-in for UnityEngine.EventSystems (Unity is not here): UIBehaviour, the EventSystem, event data, EventTrigger and the handler interfaces the game implements; UI raycasts are not rebuilt (the host taps UI through `tap`, `call` and onClick).
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
@@ -22,6 +22,22 @@ namespace UnityEngine.EventSystems
         // No UI raycaster runs here, so no pointer is ever over a UI object.
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) => false;
+    }
+
+    public enum EventTriggerType { PointerDown, PointerUp }
+
+    // Holds the scene's pointer-down/up listeners; no pointer event reaches it here (the host's `call` runs them).
+    public class EventTrigger : MonoBehaviour
+    {
+        [System.Serializable] public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+        [System.Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        [SerializeField] System.Collections.Generic.List<Entry> m_Delegates = new();
+        public System.Collections.Generic.List<Entry> triggers => m_Delegates;
     }
 
     public class BaseEventData

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events' UnityEvent/UnityAction (Unity is not here): runtime listeners only; the host's `call` command stands for persistent ones.
+// Stand-in for UnityEngine.Events' UnityEvent/UnityAction (Unity is not here): the listeners that the host wires stand for the scene's
+// persistent ones, so Instantiate copies them (pointed at the copy) and the host's `call` runs only what a listener calls.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +11,9 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase<D> where D : Delegate
     {
-        [NonSerialized] private List<D> calls;
+        private List<D> calls;
         private List<D> Calls => calls ??= new List<D>();
-        protected D[] Listeners => Calls.ToArray();
+        public D[] Listeners => Calls.ToArray();
         public void AddListener(D call) => Calls.Add(call);
     }
 

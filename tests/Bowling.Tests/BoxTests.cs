@@ -107,7 +107,7 @@ public class BoxTests : IDisposable
         HomeTests.StartAtHome();
         SaveData.Diamond = 100;
 
-        Play.Run("call HomeManager.HomeSelect 2", "frames 30", "call BoxShopNode.BoxSelectButton", "call BoxShop.BoxPurchase", "wait 2");
+        Play.Run("call HomeManager.HomeSelect 2", "frames 30", "tap BoxShop/BoxShopNode(Clone)", "call BoxShop.BoxPurchase", "wait 2");
 
         var box = MstDatas.BoxMstList.First(b => b.r == SaveData.StageMax && b.bt == MstDatas.BoxShopMst[0][0]);
         Assert.Equal(box.i, (int)User()["box_opens"][0]["boxid"]);
@@ -118,10 +118,12 @@ public class BoxTests : IDisposable
     public void MatchBoxTakesFirstFreeSlot()
     {
         HomeTests.StartAtHome();
-        Play.Run("call HomeManager.BotGameButton", "wait 3");
+        UnityEngine.Object.FindObjectOfType<HomeManager>().BotGameButton(); // shown only in debug mode
+        Play.Run("wait 3");
 
         UnityEngine.Object.FindObjectOfType<BattleReward>().GetWinBattleReward(out var id);
-        Play.Run("call GameController.TitleButton", "wait 5");
+        UnityEngine.Object.FindObjectOfType<GameController>().TitleButton();
+        Play.Run("wait 5");
 
         Assert.StartsWith("13," + id + ",0,0_", Slots());
         Assert.True(Shown("Home/Boxes/Slot1/Box/LockIcons"));

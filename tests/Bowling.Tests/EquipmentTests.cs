@@ -12,10 +12,8 @@ public class EquipmentTests
         HomeTests.StartAtHome(coins);
         SaveData.EquipmentExpRecord(1, 2);
         SaveData.EquipmentLevelRecord(4, 3);
-        Play.Run("call IncentiveManager.No", "call HomeManager.HomeSelect 1", "frames 30", "call EquipmentManager.ItemListButton 3", "frames 30");
+        Play.Run("call IncentiveManager.No", "call HomeManager.HomeSelect 1", "frames 30", "tap PartsList/Glove", "frames 30");
     }
-
-    static ItemSelectNode Node(int id) => Object.FindObjectsOfType<ItemSelectNode>().First(n => n.GetItemId == id);
 
     static T At<T>(string path) => GameObject.Find("HomeCanvas/" + path).GetComponent<T>();
 
@@ -37,11 +35,7 @@ public class EquipmentTests
         Play.Run("call HomeManager.HomeSelect 0", "frames 30");
         var body = At<Renderer>("Home/Character/Model/master/body");
         var glove = body.materials[1].GetTexture("_BaseMap");
-        Play.Run("call HomeManager.HomeSelect 1", "frames 30", "call EquipmentManager.ItemListButton 3");
-
-        Node(4).ItemSelectCheck();
-        Node(4).NodeSelectButton();
-        Play.Run("frames 30");
+        Play.Run("call HomeManager.HomeSelect 1", "frames 30", "tap PartsList/Glove", "tap ItemNode(Clone)/SelectButton#2", "tap ItemCheckBalloon/SetButton", "frames 30");
 
         Assert.Equal(4, SaveData.GloveID);
         Assert.Equal(4, PlayerParameter.MyCharacterID[3]);
@@ -55,17 +49,15 @@ public class EquipmentTests
     {
         GloveList();
 
-        Node(4).ItemInformationCheck();
-        var screen = Play.Run("frames 10", "texts");
+        var screen = Play.Run("tap ItemNode(Clone)/DetailsButton", "frames 10", "texts");
         Assert.Contains("ItemInformationDialog/itemNameText: グローブ4", screen);
         Assert.Contains("ItemInformationDialog/levelText: 3", screen);
         Assert.Contains("ItemInformationDialog/expCheckText: 0 / 8", screen);
-        Assert.Contains("ItemInformationDialog/LevelUpButton/UseCoin: 150", screen);
+        Assert.Contains("ItemInformationDialog/EquipParent/LevelUpButton/UseCoin: 150", screen);
         Assert.Equal(5f / 12, At<Image>("ItemInformationDialog/powerGaugeImage").fillAmount, 4);
 
-        Play.Run("call SettingDialog.LanguageChange");
-        Node(4).ItemInformationCheck();
-        Assert.Contains("ItemInformationDialog/itemNameText: Glove 4", Play.Run("texts"));
+        Assert.Contains("ItemInformationDialog/itemNameText: Glove 4",
+            Play.Run("tap Header/SettingButton", "call SettingDialog.LanguageChange", "tap ItemNode(Clone)/DetailsButton", "texts"));
     }
 
     [Fact]
@@ -73,7 +65,7 @@ public class EquipmentTests
     {
         GloveList();
 
-        Play.Run("call ItemSelectNode.ItemLevelUp", "wait 1");
+        Play.Run("tap ItemNode(Clone)/LevelUpButton", "wait 1");
 
         Assert.Equal((2, 0, 995), (SaveData.EquipmentLevelLoad(1), SaveData.EquipmentExpLoad(1), SaveData.CoinCount));
         var record = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
@@ -87,14 +79,14 @@ public class EquipmentTests
     public void LevelUpCostsTheListedCoinsAndStopsAtTen()
     {
         GloveList(coins: 4);
-        Play.Run("call ItemSelectNode.ItemLevelUp", "frames 10");
+        Play.Run("tap ItemNode(Clone)/LevelUpButton", "frames 10");
         Assert.True(HomeTests.Shown("HomeCanvas/CoinFailureDialog"));
         Assert.Equal((1, 4), (SaveData.EquipmentLevelLoad(1), SaveData.CoinCount));
 
         SaveData.CoinCount = 10000;
         SaveData.EquipmentLevelRecord(1, 9);
         SaveData.EquipmentExpRecord(1, 800);
-        Play.Run("call ItemSelectNode.ItemLevelUp", "wait 1", "call ItemSelectNode.ItemLevelUp", "wait 1");
+        Play.Run("tap ItemNode(Clone)/LevelUpButton", "wait 1", "tap ItemNode(Clone)/LevelUpButton", "wait 1");
         Assert.Equal((10, 0, 2000), (SaveData.EquipmentLevelLoad(1), SaveData.EquipmentExpLoad(1), SaveData.CoinCount));
     }
 
@@ -107,7 +99,12 @@ public class EquipmentTests
         SaveData.BallLevelRecord(2, 5);
         Play.Run("call IncentiveManager.No", "call HomeManager.HomeSelect 1");
 
-        for (int type = 0; type < 7; type++) Play.Run("call EquipmentManager.ItemListButton " + type, "call EquipmentManager.PartsSet 1");
+        var em = Object.FindObjectOfType<EquipmentManager>();
+        foreach (var parts in new[] { "Head", "Face", "Body", "Glove", "Accessory", "Shoes", "Ball" })
+        {
+            Play.Run("tap PartsList/" + parts);
+            em.PartsSet(1);
+        }
 
         var keys = new[] { "CharacterHead", "CharacterFace", "CharacterBody", "Glove", "Accessory", "Shoes", "Ball" };
         Assert.Equal(new[] { 6, 2, 10, 2, 10, 18, 2 }, keys.Select(k => PlayerPrefs.GetInt(k + "IDSave")));

@@ -36,9 +36,17 @@ public class HomeTests
         StartAtHome();
         AudioSource.Played.Clear();
 
-        Play.Run("call TapSeCall.OnPointerClick null");
+        Play.Run("tap Tabs/Tab1");
 
         Assert.Equal(new[] { "SE_bt" }, AudioSource.Played);
+    }
+
+    [Fact]
+    public void CallReachesNoHiddenDebugButton()
+    {
+        StartAtHome();
+        Assert.StartsWith("error: no active control calls HomeManager.DiamondAdd", Play.Run("call HomeManager.DiamondAdd"));
+        Assert.Equal(0, SaveData.Diamond);
     }
 
     [Fact]
@@ -59,10 +67,11 @@ public class HomeTests
         var stages = MstDatas.StageMsts;
 
         SaveData.AllRate = stages[1].openRate - 1;
-        Play.Run("call StageManager.Initialize");
+        var stageManager = Object.FindObjectOfType<StageManager>();
+        stageManager.Initialize();
         Assert.Equal(0, SaveData.StageMax);
         SaveData.AllRate = stages[1].openRate;
-        Play.Run("call StageManager.Initialize");
+        stageManager.Initialize();
         Assert.Equal(1, SaveData.StageMax);
 
         Play.Run("call HomeManager.StageSelectChange false");
@@ -79,7 +88,8 @@ public class HomeTests
         Assert.True(Shown("HomeCanvas/CoinFailureDialog"));
 
         SaveData.CoinCount = 1000;
-        Assert.Equal("Game\n", Play.Run("call HomeManager.BotGameButton", "wait 3", "scene"));
+        Object.FindObjectOfType<HomeManager>().BotGameButton(); // shown only in debug mode
+        Assert.Equal("Game\n", Play.Run("wait 3", "scene"));
         Assert.True(GameController.BotStartFlg);
         Assert.Equal(MstDatas.StageMsts[SaveData.StageSelect].betCoin, BattleReward.BetCoin);
     }
@@ -106,7 +116,7 @@ public class HomeTests
         StartAtHome();
         var before = Play.Run("texts");
 
-        Play.Run("call SettingDialog.BGMChange", "call SettingDialog.LanguageChange", "frames 10");
+        Play.Run("tap Header/SettingButton", "call SettingDialog.BGMChange", "call SettingDialog.LanguageChange", "frames 10");
 
         Assert.Equal(1, PlayerPrefs.GetInt("SoundManager.Mute.BgmKey"));
         Assert.Equal(Language.Type.English, Language.NowLanguage);

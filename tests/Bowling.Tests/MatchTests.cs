@@ -10,7 +10,9 @@ public class MatchTests
     {
         HomeTests.StartAtHome();
         GameController.isTutorial = GameController.isOnePersonPlay = false;
-        Assert.Equal("Game\n", Play.Run("call HomeManager." + button, "wait 8", "scene"));
+        // the bot and offline buttons show only in debug mode: started in C#
+        typeof(HomeManager).GetMethod(button).Invoke(Object.FindObjectOfType<HomeManager>(), null);
+        Assert.Equal("Game\n", Play.Run("wait 8", "scene"));
     }
 
     static string Ball(string pins, int hold = 1) => Play.Run("mouse down 540 576", "call GameController.FlickThrowDown", "frames 2", "mouse move 540 250",
@@ -79,7 +81,12 @@ public class MatchTests
     public void SheetCountsBonusesMarksAndTheWinnerTurnByTurn()
     {
         StartMatch("OfflineGameButton");
-        string Turn(bool p1, params string[] balls) => Play.Run(balls.Select(b => $"call ScoreManager.ScoreCheck {p1} {b}").Append("call ScoreManager.WinPlayerCheck").ToArray());
+        var score = Object.FindObjectOfType<ScoreManager>();
+        string Turn(bool p1, params string[] balls)
+        {
+            foreach (var b in balls.Select(b => b.Split(' ').Select(int.Parse).ToArray())) score.ScoreCheck(p1, b[0], b[1], b[2]);
+            return score.WinPlayerCheck() + "\n";
+        }
 
         Turn(true, "0 0 10");
         Assert.Equal("2\n", Turn(false, "0 0 -1", "0 1 10"));
@@ -119,7 +126,7 @@ public class MatchTests
         Assert.Equal((1000 + stage.betCoin, stage.getRate, 90), (SaveData.CoinCount, SaveData.AllRate, SaveData.HighScore));
         var history = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
         Assert.Equal("InsertBattleResult 0 90", $"{history["action"]} {history["result"]} {history["score"]}");
-        Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
+        Assert.Equal("Home\n", Play.Run("tap ResultPanel/Buttons/TitleButton", "wait 5", "scene"));
     }
 
     [Fact]
@@ -148,15 +155,14 @@ public class MatchTests
     {
         StartMatch("OfflineGameButton");
         SaveData.BallLevelRecord(2, 1);
-        Play.Run("call GameController.BallChangeDialogButton", "frames 30", "call BallChangeManager.SelectCheck 2 1 1", "call BallChangeManager.BallSet");
+        Play.Run("call GameController.BallChangeDialogButton", "frames 30", "tap List/BallNode(Clone)#2", "tap BallChangeDialog/SetButton");
         Assert.Equal((2, 2), (SaveData.BallID, PlayerParameter.Player1BallID));
 
         var oil = HomeTests.Shown("Lane/OilOverlay");
         Play.Run("call MeshCheck.OilActiveChangeButton");
         Assert.NotEqual(oil, HomeTests.Shown("Lane/OilOverlay"));
 
-        Obj("qualityDropdown").GetComponent<Dropdown>().value = (int)Quality.Low;
-        Play.Run("call GameController.QualityDropdownChange", "frames 30");
+        Play.Run("tap PauseButton", "tap PauseDialog/SettingButton", "call SettingDialog.QualityChange", "call SettingDialog.QualityChange", "frames 30");
         Assert.False(QualityManager.NowQuality != Quality.Low || Obj("LaneModel").GetComponent<PIDI_PlanarReflection>().enabled);
     }
 

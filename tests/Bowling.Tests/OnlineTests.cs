@@ -31,7 +31,8 @@ public class OnlineTests
         Assert.Equal("Game\n", Play.Run("wait 10", "scene"));
         Assert.Contains("Name: " + MstDatas.GetBotMst(SaveData.StageSelect + 1).GetUserName, Play.Run("texts"));
         Assert.True(NetworkManagerCustom.IsOffline && me == null);
-        Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
+        Object.FindObjectOfType<GameController>().TitleButton();
+        Assert.Equal("Home\n", Play.Run("wait 5", "scene"));
     }
 
     [Fact]
@@ -61,10 +62,12 @@ public class OnlineTests
         NetworkManagerCustom.Instance.DisconnectResult(false);
         Assert.Equal("相手の接続が切れました", Disconnected());
 
-        Play.Run("call GameController.NetworkRetryAnother", "frames 3");
+        Object.FindObjectOfType<GameController>().NetworkRetryAnother();
+        Play.Run("frames 3");
         NetworkManagerCustom.Instance.OnClientDisconnect(NetworkManagerCustom.Instance.client.connection);
         Assert.Equal("あなたの接続が切れました", Disconnected());
-        Play.Run("call GameController.NetworkRetryAnother", "frames 3");
+        Object.FindObjectOfType<GameController>().NetworkRetryAnother();
+        Play.Run("frames 3");
         NetworkManagerCustom.Instance.OnServerDisconnect(NetworkManagerCustom.Instance.client.connection);
         Assert.True(Disconnected() == "相手の接続が切れました" && !NetworkServer.active);
         GameController.OnlineMode = false;

@@ -47,13 +47,13 @@ public class ShopTests
         int price = Price(sale, 0), exp = SaveData.EquipmentExpLoad(2);
         Assert.Equal("3_2", MstDatas.DailyShopLineup[sale[1][0]][sale[0][0]]);
 
-        Play.Run("call ItemShopNode.BuyItem");
+        Play.Run("tap Daily/Content/ItemShopNode(Clone)");
         Assert.True(HomeTests.Shown("HomeCanvas/CoinFailureDialog"));
         Play.Run("call HomeManager.CoinShopMarkingMove");
         Assert.Equal(Covering(CoinShopManager.GetArray, price - 100), Marked("CoinShop"));
 
         SaveData.CoinCount = 5000;
-        Play.Run("call ItemShopNode.BuyItem", "call ItemInformationDialog.BuySelect", "wait 4");
+        Play.Run("tap Daily/Content/ItemShopNode(Clone)", "tap BuySelect/BuyButton", "wait 4");
         Assert.Equal(5000 - price, SaveData.CoinCount);
         Assert.Equal(exp + sale[2][0], SaveData.EquipmentExpLoad(2));
         Assert.Equal(1, Sale()[3][0]);
@@ -87,7 +87,7 @@ public class ShopTests
     {
         HomeTests.StartAtHome(1000);
         SaveData.Diamond = 200;
-        Play.Run("call HomeManager.HeaderCoinShopMove", "call CoinShop.BuyButton", "call CoinShopManager.ConfirmButton", "frames 5");
+        Play.Run("call HomeManager.HeaderCoinShopMove", "tap CoinShop/ItemOriginal(Clone)", "call CoinShopManager.ConfirmButton", "frames 5");
         Assert.Equal((1500, 80), (SaveData.CoinCount, SaveData.Diamond));
         Func<int> shown = () => int.Parse(Regex.Match(Play.Run("texts"), @"Header/Coin: (\d+)").Groups[1].Value);
         Assert.InRange(shown(), 1001, 1499);
@@ -95,7 +95,7 @@ public class ShopTests
         Assert.Equal(1500, shown());
         Assert.True(Logged("InsertDiamondUse"));
 
-        Play.Run("call CoinShopManager.Buy coin_3", "call CoinShopManager.ConfirmButton");
+        Play.Run("tap CoinShop/ItemOriginal(Clone)#3", "call CoinShopManager.ConfirmButton");
         Assert.True(HomeTests.Shown("HomeCanvas/CoinFailureShopDialog") && SaveData.Diamond == 80);
         Play.Run("call CoinShopManager.PurchaseShopOpenButton");
         Assert.Equal(Covering(PurchaseShopManager.GetArray, CoinShopManager.PriceArray[2] - 80), Marked("DiamondShop"));
@@ -105,12 +105,12 @@ public class ShopTests
     public void UnpaidPurchaseChangesNothingPaidCreditsWithAnalytics()
     {
         HomeTests.StartAtHome();
-        Play.Run("call HomeManager.HeaderDiamondShopMove", "call PurchaseShop.BuyButton", "frames 2");
+        Play.Run("call HomeManager.HeaderDiamondShopMove", "tap DiamondShop/ItemOriginal(Clone)", "frames 2");
         Assert.True(HomeTests.Shown("HomeCanvas/PurchaseFailureDialog"));
         Assert.True(SaveData.Diamond == 0 && !Logged("InsertDiamondGet"));
 
         ProductBuyer.StandInPaid = true;
-        try { Play.Run("call PurchaseShop.BuyButton", "frames 2"); }
+        try { Play.Run("tap DiamondShop/ItemOriginal(Clone)", "frames 2"); }
         finally { ProductBuyer.StandInPaid = false; }
         Assert.Equal(PurchaseShopManager.GetArray[0], SaveData.Diamond);
         Assert.True(Logged("InsertDiamondGet"));
@@ -135,7 +135,7 @@ public class ShopTests
     public void GiftIsReceivedAndTheListReloads()
     {
         HomeTests.StartAtHome(1000);
-        var screen = Play.Run("tap Header/GiftButton", "call GiftIndex.OnClick", "frames 2", "texts");
+        var screen = Play.Run("tap Header/GiftButton", "tap GiftIndex(Clone)/GetButton", "frames 2", "texts");
         Assert.Equal(1000 + (int)Play.Seed()["presents"][0]["element_volume"], SaveData.CoinCount);
         Assert.NotNull(User()["presents"]["1"]);
         Assert.Matches(@"GiftIndex\(Clone\)/getTimeLabel: \d{4}-", screen);
