@@ -119,7 +119,7 @@ public static class HostApp
     static bool Calls(MethodInfo listener, MethodInfo method)
     {
         bool Same(MethodInfo m) => m != null && m.GetBaseDefinition().Module == method.GetBaseDefinition().Module && m.GetBaseDefinition().MetadataToken == method.GetBaseDefinition().MetadataToken;
-        if (Same(listener) || listener.Module != typeof(HostApp).Module) return Same(listener);
+        if (listener.Module != typeof(HostApp).Module) return Same(listener);
         var il = listener.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
         for (int i = 0; i + 4 < il.Length; i++)
         {
