@@ -23,6 +23,18 @@ public class MatchTests
 
     static Transform Obj(string name) => StandIn.SceneObjects.First(g => g.name == name && g.activeInHierarchy).transform;
 
+    static string Profile(string name) => Play.Run("texts").Split("Header/Profile/" + name + ": ")[1].Split('\n')[0];
+
+    /// <summary>From Home: one practice game of these balls, its result, then Home again.</summary>
+    static void Practice(params string[] balls)
+    {
+        GameController.isTutorial = GameController.isOnePersonPlay = false;
+        Assert.Equal("Game\n", Play.Run("call HomeManager.OnePlayGameButton", "wait 8", "scene"));
+        foreach (var pins in balls) Ball(pins);
+        Assert.Contains("ResultPlayer1/Total: ", Play.Run("texts"));
+        Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
+    }
+
     [Theory]
     [InlineData("BotGameButton", "ボウラー見習い")]
     [InlineData("OfflineGameButton", "Player2")]
@@ -121,6 +133,50 @@ public class MatchTests
         var history = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
         Assert.Equal("InsertBattleResult 0 90", $"{history["action"]} {history["result"]} {history["score"]}");
         Assert.Equal("Home\n", Play.Run("call GameController.TitleButton", "wait 5", "scene"));
+    }
+
+    [Fact]
+    public void PracticeReachesItsResultAndHomeWithoutCountingAsAnOnlineGame()
+    {
+        HomeTests.StartAtHome();
+        Practice(All, All, All, All, All);
+        Assert.Equal(("0", "0"), (Profile("TotalGames"), Profile("Win")));
+    }
+
+    [Fact]
+    public void ProfileAverageIsOfThePlayedGamesOnly()
+    {
+        HomeTests.StartAtHome();
+        Assert.Equal("0", Profile("Average"));
+        Practice(All, All, All, All, All);
+        Assert.Equal("90", Profile("Average"));
+    }
+
+    [Fact]
+    public void TwoGamesFillTwoAverageSlots()
+    {
+        HomeTests.StartAtHome();
+        Practice(All, All, All, All, All);
+        Practice(All, All, "", "");
+        Assert.Equal("60", Profile("Average"));
+    }
+
+    [Fact]
+    public void PinsToCatchUpCountAPendingSparesTenOnce()
+    {
+        StartMatch("OfflineGameButton");
+        foreach (var pins in new[] { All, "Pin1 Pin2 Pin3 Pin4", "Pin5 Pin6 Pin7", All, "Pin1 Pin2 Pin3 Pin4 Pin5", "Pin6 Pin7 Pin8 Pin9 Pin10", "", "" }) Ball(pins);
+        Assert.Contains("Canvas/GameUI/ScoreCheck: -7\n", Play.Run("texts"));
+    }
+
+    [Fact]
+    public void ResigningMidFrameAgainstTheBotRecordsTheLoss()
+    {
+        StartMatch("BotGameButton");
+        Play.Run(Ball("Pin1 Pin2 Pin3"), Ball("Pin4"), "wait 25");
+        Play.Run(Ball("Pin1 Pin2"), "call GameController.Resignation");
+        var history = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
+        Assert.Equal("InsertBattleResult 1 4_0,2_0", $"{history["action"]} {history["result"]} {history["score_detail"]}");
     }
 
     [Fact]

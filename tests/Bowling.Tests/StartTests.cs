@@ -108,6 +108,16 @@ public class StartTests
     }
 
     [Fact]
+    public void FailedTipsRequestDoesNotHoldUpStartUp()
+    {
+        var seed = Play.Seed();
+        seed.Remove("tipsList");
+        Play.Boot(Play.NewFolder(), seed: seed);
+
+        Assert.Equal("Game\n", Play.Run("frames 1200", "scene"));
+    }
+
+    [Fact]
     public void NoIdWithCheatDiamondsNeverStartsLoading()
     {
         var folder = Play.NewFolder();

@@ -37,6 +37,17 @@ public class TransferTests
     }
 
     [Fact]
+    public void ShorteningAnAcceptedIdCoversTheRegisterButtonAgain()
+    {
+        HomeTests.StartAtHome();
+        OpenSaveData();
+        Play.Run("type SaveDataDialog/Id/InputField carol", "type SaveDataDialog/Password/InputField pass1");
+        Assert.False(Shown("SaveDataDialog/SendButton/Cover"));
+        Assert.Contains("Id/Result: ×文字数が足りません", Play.Run("type SaveDataDialog/Id/InputField ab", "texts"));
+        Assert.True(Shown("SaveDataDialog/SendButton/Cover"));
+    }
+
+    [Fact]
     public void AnotherDeviceLoadsTheSaveWithIdAndPassword()
     {
         HomeTests.StartAtHome(4321);

@@ -63,6 +63,7 @@ public class SaveDataInputChack : MonoBehaviour
     public void EndChack()
     {
         ok = false;
+        saveDataSend.InputChack();
         if (inputField.text == string.Empty)
         {
             nowtextStrNum = 0;

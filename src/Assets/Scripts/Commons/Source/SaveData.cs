@@ -258,12 +258,15 @@ public class SaveData
         get
         {
             float average = 0;
+            int count = 0;
 
             for (int i = 0; i < 10; i++)
             {
+                if (ScoreAverageLoad(i) < 0) continue;
                 average += ScoreAverageLoad(i);
+                count++;
             }
-            average /= 10;
+            average /= Mathf.Max(count, 1);
             return average;
         }
     }

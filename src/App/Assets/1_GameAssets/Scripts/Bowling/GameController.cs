@@ -1502,7 +1502,7 @@ public class GameController : MonoBehaviour
         resultDialog.ResultActive(isPlayer1, resultNumber, plusPlusCoin, plusRate, boxId, scoreManager);
 
         // 対戦形式で条件分け
-        if (OnlineMode || isBOT || IsOnePlay)
+        if (OnlineMode || isBOT || isOnePersonPlay)
         {   // 通信対戦かBOT戦だったら
             if (!gameEndOnline)
             {
