@@ -175,8 +175,8 @@ public class MatchTests
         StartMatch("BotGameButton");
         Play.Run(Ball("Pin1 Pin2 Pin3"), Ball("Pin4"), "wait 25");
         Play.Run(Ball("Pin1 Pin2"), "call GameController.Resignation");
-        var history = Play.ServerState()["users"][SaveData.GenerateId]["history"].Last;
-        Assert.Equal("InsertBattleResult 1 4_0,2_0", $"{history["action"]} {history["result"]} {history["score_detail"]}");
+        var last = Play.ServerState()["users"][SaveData.GenerateId]["history"]?.Last;
+        Assert.Equal("InsertBattleResult 1 4_0,2_0", $"{last?["action"]} {last?["result"]} {last?["score_detail"]}");
     }
 
     [Fact]

@@ -583,9 +583,9 @@ public class ScoreManager : MonoBehaviour
             }
             frameScorePlayerList = frameScorePlayer2List;
             //  一旦テキストを表示しない
-            for (int i = 0; i < frameScorePlayerList.Count; i++)
+            for (int i = 0; i < scorePlayerList.Count; i++)
             {
-                frameScorePlayerList[i].text = string.Empty;
+                scorePlayerList[i].text = string.Empty;
             }
             totalScorePlayerText = totalScorePlayer2Text;
             totalScorePlayerText.text = "0";

@@ -736,7 +736,7 @@ public class BoxManager : MonoBehaviour
             }
 
             SaveData.Diamond -= useDiamond;
-            if (SaveData.Diamond < 0)
+            if (useDiamond < 0)
             {
                 SaveData.Diamond = 0;
             }
