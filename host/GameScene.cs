@@ -301,9 +301,7 @@ public static partial class Scenes
         Label(laneDialog, "Text", "新しいレーンが開放されました / A new lane is open");
         Build.Set(result, "newLaneOpenDialog", laneDialog);
         Build.Set(result, "newLaneOpenLogoSpriteList", Sprites(MstDatas.StageMsts.Length).ToList());
-        var rate = Part<SecondRateDialog>(result.gameObject, "SecondRateDialog");
-        Build.Set(rate, "rateDialog", Build.Obj("Dialog", rate.gameObject, false));
-        Build.Set(result, "secondRateDialog", rate);
+        Build.Set(result, "secondRateDialog", RateDialog(result.gameObject, Dialog(result.gameObject, "Dialog", null)));
         Build.Set(result, "onePlayAnim1", Controller("OnePlayPlayers"));
         Build.Set(result, "onePlayAnim2", Controller("OnePlayItemResult"));
         Build.Set(result, "pravtice", Build.Obj("Practice", panel.gameObject, false));

@@ -156,13 +156,7 @@ public static partial class Scenes
         SaveDataParts(canvas, window);
 
         // Review prompt and incentive: the script on an always-present holder, the dialog (texts from the server) inside
-        var srd = Build.Obj("SecondRateDialog", canvas).AddComponent<SecondRateDialog>();
-        var rd = Inner(srd.gameObject, Dlg("Dialog", null));
-        Build.Set(srd, "rateDialog", rd);
-        Build.Set(srd, "messageText", Label(rd, "Message", ""));
-        Build.Set(srd, "yesButtonText", TextOf(Button(rd, "YesButton", "", srd.Yes)));
-        Build.Set(srd, "noButtonText", TextOf(Button(rd, "NoButton", "", srd.No)));
-        Build.Set(hm, "secondRateDialog", srd);
+        Build.Set(hm, "secondRateDialog", RateDialog(canvas, Dlg("Dialog", null)));
         var im = Build.Obj("Incentive", canvas).AddComponent<IncentiveManager>();
         var id = Inner(im.gameObject, Dlg("Dialog", null));
         Build.Set(im, "incentiveDialog", id);
@@ -194,6 +188,18 @@ public static partial class Scenes
         foreach (var part in shared) Build.Fill(part);
         Build.Fill(hm);
         Build.Activate();
+    }
+
+    /// <summary>The review prompt: the script on an always-present holder, the dialog inside with its message and buttons.</summary>
+    static SecondRateDialog RateDialog(GameObject parent, GameObject dialog)
+    {
+        var srd = Build.Obj("SecondRateDialog", parent).AddComponent<SecondRateDialog>();
+        var rd = Inner(srd.gameObject, dialog);
+        Build.Set(srd, "rateDialog", rd);
+        Build.Set(srd, "messageText", Label(rd, "Message", ""));
+        Build.Set(srd, "yesButtonText", TextOf(Button(rd, "YesButton", "", srd.Yes)));
+        Build.Set(srd, "noButtonText", TextOf(Button(rd, "NoButton", "", srd.No)));
+        return srd;
     }
 
     /// <summary>Settings: the dialog's script sits on its holder, its window holds BGM, SE, notification, language and quality.</summary>
