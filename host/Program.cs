@@ -56,7 +56,11 @@ public static class HostApp
                 case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                 case "mouse": Input.HostMouse(words[1], float.Parse(words[2]), float.Parse(words[3])); break;
                 case "key": Input.HostKey(words[1]); break;
-                case "tap": foreach (var handler in Find(words[1]).GetComponents<IPointerClickHandler>()) handler.OnPointerClick(null); break;
+                case "tap":
+                    var target = Find(words[1]);
+                    if (Covered(target)) throw new InvalidOperationException(words[1] + " is covered");
+                    foreach (var handler in target.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(null);
+                    break;
                 case "tilt":
                     foreach (var name in words.Skip(1)) Find(name).transform.rotation = Quaternion.Euler(90, 0, 0);
                     break;
@@ -106,7 +110,7 @@ public static class HostApp
     }
 
     /// <summary>The listeners of the scene's active controls: what a tap, a pick or a typed text runs.</summary>
-    static IEnumerable<Delegate> Listeners() => StandIn.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).SelectMany(c => c switch
+    static IEnumerable<Delegate> Listeners() => StandIn.SceneObjects.Where(g => g.activeInHierarchy && !Covered(g)).SelectMany(g => g.GetComponents<Component>()).SelectMany(c => c switch
     {
         Button b => b.onClick.Listeners,
         InputField f => f.onValueChanged.Listeners.Concat<Delegate>(f.onEndEdit.Listeners),
@@ -114,6 +118,9 @@ public static class HostApp
         EventTrigger t => t.triggers.SelectMany(e => e.callback.Listeners),
         _ => new Delegate[0]
     });
+
+    /// <summary>A button under its cover (an active child "Cover", which the scene lays over a button that can't be pressed) takes no tap.</summary>
+    static bool Covered(GameObject go) => go.transform.Find("Cover") is Transform cover && cover.gameObject.activeSelf;
 
     /// <summary>Whether a listener is the method or, a scene's lambda, calls it (a persistent call with its argument).</summary>
     static bool Calls(MethodInfo listener, MethodInfo method)
