@@ -111,9 +111,9 @@ public static partial class Scenes
     static void Hold(GameObject parent, string name, UnityAction<BaseEventData> down, UnityAction<BaseEventData> up)
     {
         var trigger = Build.Obj(name, parent).AddComponent<EventTrigger>();
-        foreach (var (id, action) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
+        foreach (var action in new[] { down, up })
         {
-            var entry = new EventTrigger.Entry { eventID = id };
+            var entry = new EventTrigger.Entry();
             entry.callback.AddListener(action);
             trigger.triggers.Add(entry);
         }

@@ -24,16 +24,13 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
-    public enum EventTriggerType { PointerDown, PointerUp }
-
-    // Holds the scene's pointer-down/up listeners; no pointer event reaches it here (the host's `call` runs them).
+    // Holds the scene's pointer listeners; no pointer event reaches it here (the host's `call` runs them).
     public class EventTrigger : MonoBehaviour
     {
         [System.Serializable] public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
         [System.Serializable]
         public class Entry
         {
-            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
         [SerializeField] System.Collections.Generic.List<Entry> m_Delegates = new();
