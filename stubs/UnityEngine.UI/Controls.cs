@@ -50,7 +50,6 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -73,9 +72,8 @@ namespace UnityEngine.UI
             if (m_Placeholder != null) m_Placeholder.enabled = m_Text.Length == 0;
         }
 
-        public void ActivateInputField() { if (isActiveAndEnabled && IsInteractable()) isFocused = true; }
-
-        public void OnSelect(BaseEventData eventData) => ActivateInputField();
+        // No keyboard focus here: the host's `type` command enters the text.
+        public void OnSelect(BaseEventData eventData) { }
     }
 
     public class Dropdown : Selectable
