@@ -1,5 +1,5 @@
 // The "Game" scene's contents (the scene file is not here): lane, oil, gutters and pit, pins and pinsetter, the ball,
-// the characters and their motions, the cameras, and the match UI (gauge, score sheet, header, result, ball change).
+// the characters and their motions, the cameras, and the match UI (gauge, score sheet, header, result, ball change, greetings, net-play dialogs).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -223,7 +223,7 @@ public static partial class Scenes
         var pauseDialog = Build.Obj("PauseDialog", uiGo, false);
         var pauseButton = Button(operation, "PauseButton", "II", () => pauseDialog.SetActive(true));
         Button(pauseDialog, "ResumeButton", "再開 / Resume", () => pauseDialog.SetActive(false));
-        Button(pauseDialog, "ResignButton", "投了 / Resign", gc.Resignation);
+        var resignButton = Button(pauseDialog, "ResignButton", "投了 / Resign", gc.Resignation);
         var settings = Settings(canvasRoot, Dialog(canvasRoot, "SettingWindow", null, ("CloseButton", "215", null)), gc);
         Btn(pauseDialog, "SettingButton", "209", Build.Add<DialogOpenClose>(settings).Open);
         Button(operation, "RightCurveButton", "カーブ右 / Curve right", gc.RightCurveButton);
@@ -344,6 +344,27 @@ public static partial class Scenes
         }
         var timer = Build.Obj("NetworkTimer", uiGo);
 
+        // Greetings (bot and online): three in the match, three on the result; each side's balloon shows the last one.
+        GameObject Greetings(GameObject parent, string name)
+        {
+            var g = Build.Obj(name, parent, false);
+            for (int i = 0; i < 3; i++)
+            {
+                int n = i;
+                Button(g, "Greeting" + (n + 1), "テスト" + (n + 1), () => gc.GreetingButton(n));
+            }
+            return g;
+        }
+        Text Balloon(GameObject parent, string name) => Line(Build.Obj("Balloon", Build.Obj(name, parent, false)), "Text");
+
+        // Net play: the opponent's pop-up on the result (disconnected, or asks for a rematch, with its rematch button).
+        var popUp = Build.Obj("EnemyPopUp", panel.gameObject, false).AddComponent<EnemyPopUp>();
+        Build.Set(popUp, "gameController", gc);
+        Build.Set(popUp, "popUpDisconnectText", Label(popUp.gameObject, "DisconnectText", "相手が退出しました / The opponent left"));
+        Build.Set(popUp, "popUpRetryText", Label(popUp.gameObject, "RetryText", "相手が再戦を希望しています / The opponent wants a rematch"));
+        var rematch = Anim(Button(popUp.gameObject, "RetryButton", "再戦 / Rematch", popUp.RetryButton).gameObject, "RetryButton");
+        rematch.enabled = false;
+
         var tutorial = Build.Obj("TutorialManager", canvasRoot, false).AddComponent<TutorialManager>();
         var tutorialCamera = Part<TutorialCamera>(Build.Obj("TutorialCameraRoot", tutorial.gameObject), "TutorialCamera");
         tutorialCamera.camera = tutorialCamera.gameObject.AddComponent<Camera>();
@@ -421,10 +442,23 @@ public static partial class Scenes
         var onePlayDialog = Build.Obj("TutorialOnePlayDialog", canvasRoot, false);
         Button(onePlayDialog, "CloseButton", "OK", () => onePlayDialog.SetActive(false));
         S("tutorialOnePlayDialog", onePlayDialog);
-        S("networkWaitDialog", Build.Obj("NetworkWaitDialog", canvasRoot, false));
-        S("networkSuccessDialog", Build.Obj("NetworkSuccessDialog", canvasRoot, false));
-        S("networkDisconnectDialog", Build.Obj("NetworkDisconnectDialog", canvasRoot, false));
-        S("networkRetryDialog", Build.Obj("NetworkRetryDialog", canvasRoot, false));
+        S("networkWaitDialog", Label(Build.Obj("NetworkWaitDialog", canvasRoot, false), "Message", "対戦相手を待っています / Waiting for the opponent").transform.parent.gameObject);
+        S("networkSuccessDialog", Label(Build.Obj("NetworkSuccessDialog", canvasRoot, false), "Message", "対戦相手が見つかりました / Opponent found").transform.parent.gameObject);
+        var disconnectDialog = Build.Obj("NetworkDisconnectDialog", canvasRoot, false);
+        S("networkDisconnectDialog", disconnectDialog);
+        S("networkDisconnectText", Line(disconnectDialog, "Message"));
+        Button(disconnectDialog, "TitleButton", "ホーム / Home", gc.TitleButton);
+        var retryDialog = Build.Obj("NetworkRetryDialog", canvasRoot, false);
+        Button(retryDialog, "AnotherButton", "別の相手を探す / Find another opponent", gc.NetworkRetryAnother);
+        S("networkRetryDialog", retryDialog);
+        S("onlineTouryouButton", resignButton.gameObject);
+        S("onlineEnemyPopUp", popUp);
+        S("onlineRetryButtonAnimator", rematch);
+        S("greetingButtonParent", Greetings(uiGo, "Greeting"));
+        S("greetingButtonParentResult", Greetings(panel.gameObject, "GreetingResult"));
+        S("userGreetingText", Balloon(canvasRoot, "UserGreeting"));
+        S("enemyGreetingGameText", Balloon(header, "EnemyGreeting"));
+        S("enemyGreetingText", Balloon(panel.gameObject, "EnemyGreetingResult"));
         var debug = Build.Obj("Debug", canvasRoot, false);
         S("debugParent", debug);
         var qualityDropdown = Build.Add<Dropdown>(Build.Obj("QualityDropdown", debug));

@@ -9,6 +9,7 @@ public static partial class Scenes
     {
         var check = Build.Obj("ModelCheck", page);
         var mc = check.AddComponent<ModelCheck>();
+        Build.Add<Button>(check).onClick.AddListener(em.FaceTypeChange);
         Build.Set(mc, "headModel", Mesh<SkinnedMeshRenderer>(check, "Head", 2));
         Build.Set(mc, "bodyModel", Mesh<SkinnedMeshRenderer>(check, "Body", 3));
         Build.Set(mc, "ballCheck", Mesh<MeshRenderer>(check, "Ball", 1));

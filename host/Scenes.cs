@@ -52,10 +52,11 @@ public static partial class Scenes
         return b;
     }
 
-    /// <summary>Title: MainManager (kept across scenes) and the title animation whose end event moves on to "Load".</summary>
+    /// <summary>Title: MainManager (kept across scenes, with its "通信中" overlay) and the title animation whose end event moves on to "Load".</summary>
     static void MainScene()
     {
-        Build.Add<MainManager>(Build.Obj("MainManager"));
+        var main = Build.Obj("MainManager");
+        Build.Add<MainManager>(main, m => Build.Set(m, "loadingObject", Label(Build.Obj("Loading", main), "Text", "通信中").transform.parent.gameObject));
         var title = Build.Obj("TitleCanvas");
         Build.Add<Canvas>(title);
         var logo = Build.Obj("Title", title);
@@ -67,7 +68,7 @@ public static partial class Scenes
         Build.Activate();
     }
 
-    /// <summary>Load: the gauge and percentage, tips, the update prompt and the reload dialog.</summary>
+    /// <summary>Load: the gauge and percentage, tips (a tap shows the next), the update prompt and the reload dialog.</summary>
     static void LoadScene()
     {
         var canvas = Build.Obj("LoadCanvas");
@@ -88,7 +89,8 @@ public static partial class Scenes
         load.transform.Find("loadPercentText").GetComponent<Text>().text = "0%";
         Button(dialog, "RetryButton", "リトライ / Retry", manager.ReLoad);
         Button(dialog, "EndButton", "終了 / Quit", manager.GameEnd);
-        Build.Add<TipsManager>(Build.Obj("Tips", canvas));
+        var tips = Build.Add<TipsManager>(Build.Obj("Tips", canvas));
+        Build.Add<Button>(tips.gameObject).onClick.AddListener(tips.NextTipsButton);
         Build.Activate();
     }
 }

@@ -112,6 +112,18 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void TappingThePreviewTurnsTheFacesButNotToTheClosedOne()
+    {
+        HomeTests.StartAtHome();
+        var character = At<CharacterModelController>("Home/Character");
+        Play.Run("call IncentiveManager.No", "call HomeManager.HomeSelect 1", "frames 30");
+
+        var faces = Enumerable.Range(0, 3).Select(_ => { Play.Run("tap Equipment/ModelCheck"); return character.NowFaceType; }).ToArray();
+
+        Assert.Equal(new[] { ModelInformation.FaceType.Smile, ModelInformation.FaceType.Sad, ModelInformation.FaceType.Normal }, faces);
+    }
+
+    [Fact]
     public void HairColourIsSavedAndColoursTheModels()
     {
         HomeTests.StartAtHome();

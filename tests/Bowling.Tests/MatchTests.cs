@@ -186,6 +186,15 @@ public class MatchTests
     }
 
     [Fact]
+    public void GreetingsAgainstTheBotShowInThePlayersBalloon()
+    {
+        StartMatch("BotGameButton");
+        var screen = Play.Run("tap GameUI/Greeting/Greeting2", "texts");
+        Assert.Contains("Canvas/UserGreeting/Balloon/Text: テスト2\n", screen);
+        Assert.DoesNotContain("GameUI/Greeting/", screen);
+    }
+
+    [Fact]
     public void RewardsPayTheBetAndClampTheRate()
     {
         StartMatch("BotGameButton");

@@ -15,7 +15,8 @@ public class OnlineTests
         Assert.True(HomeTests.Shown("HomeCanvas/Matching") && NetworkManagerCustom.IsWaiting);
     }
 
-    static string Disconnected() => Play.Run("texts").Split('\n').FirstOrDefault(l => l.EndsWith("接続が切れました"))?.Split(": ")[1];
+    // a bot match after matching is no net play: the dialog stays hidden, its message is set all the same
+    static string Disconnected() => StandIn.SceneObjects.Last(g => g.name == "NetworkDisconnectDialog").GetComponentInChildren<UnityEngine.UI.Text>(true).text;
 
     [Fact]
     public void OnlineButtonHostsARoomAloneThenABotPlaysAndHomeFollows()

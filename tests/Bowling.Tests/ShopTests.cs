@@ -122,7 +122,9 @@ public class ShopTests
     public void VideoAdPaysCoinsAndTurnsTheButtonOffUntilRecovery()
     {
         HomeTests.StartAtHome(1000);
-        var screen = Play.Run("call VideoCoinParent.AdCoinDialogOpen", "call HomeManager.VideoCoinGet", "wait 3", "texts");
+        Assert.Contains("MainManager/Loading/Text: 通信中", Play.Run("call VideoCoinParent.AdCoinDialogOpen", "call HomeManager.VideoCoinGet", "texts"));
+        var screen = Play.Run("wait 3", "texts");
+        Assert.DoesNotContain("通信中", screen);
         Assert.Equal(1000 + VideoCoinParent.VideoGetCoinNum, SaveData.CoinCount);
         Assert.Equal(ServerSave.VideoCoinMaxCount - 1, SaveData.VideoCoinCheckCount);
         Assert.Contains("VideoCoinGetDialog/Message:", screen);

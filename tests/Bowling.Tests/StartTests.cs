@@ -61,6 +61,8 @@ public class StartTests
         Assert.StartsWith("Load", screen);
         Assert.Contains("LoadCanvas/ReloadDialog/Message:", screen);
         Assert.Matches(@"LoadCanvas/LoadManager/loadPercentText: \d+%", screen);
+        static string Tip(string texts) => texts.Split("Tips/messageText: ")[1].Split('\n')[0];
+        Assert.NotEqual(Tip(screen), Tip(Play.Run("tap LoadCanvas/Tips", "wait 1", "texts")));
     }
 
     [Fact]

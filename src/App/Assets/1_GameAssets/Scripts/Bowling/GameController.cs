@@ -252,7 +252,7 @@ public class GameController : MonoBehaviour
     [SerializeField] float timingEffectWaitTime = 1.5f;
     int greetingCount;
     [SerializeField] GameObject onlineSenteEffect;
-    string[] greetingStringArray = new string[0];
+    string[] greetingStringArray = new string[] { "テスト1", "テスト2", "テスト3" };
     [SerializeField] EnemyPopUp onlineEnemyPopUp;
     [SerializeField] Animator onlineRetryButtonAnimator;
     float beforeTimeOutTimer = 10f;
