@@ -383,6 +383,7 @@ public static partial class Scenes
         var adView = Build.Obj("AdView", ad);
         adView.AddComponent<AdfurikunMovieNativeAdView>();
         adView.AddComponent<AdfurikunMovieNativeAdViewUtility>();
+        adView.AddComponent<AdfurikunMovieNativeAdViewThread>();
 
         // GameController's own references.
         void S(string field, object value) => Build.Set(gc, field, value);

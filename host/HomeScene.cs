@@ -180,7 +180,7 @@ public static partial class Scenes
 
         var ad = Build.Obj("AdReward", canvas);
         Build.Set(ad.AddComponent<AdReward>(), "adLauncher", ad.AddComponent<AdLauncher>());
-        Build.Obj("AdView", ad).AddComponent<AdfurikunMovieNativeAdView>().gameObject.AddComponent<AdfurikunMovieNativeAdViewUtility>();
+        Build.Obj("AdView", ad).AddComponent<AdfurikunMovieNativeAdView>().gameObject.AddComponent<AdfurikunMovieNativeAdViewUtility>().gameObject.AddComponent<AdfurikunMovieNativeAdViewThread>();
 
         HomeTutorialScene(canvas, hm, bm, em);
         Build.Set(hm, "homeObjects", pages);

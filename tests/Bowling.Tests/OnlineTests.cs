@@ -47,7 +47,9 @@ public class OnlineTests
         ServerSave.OnlineMatchingForceEscapeTime = 5;
         try
         {
+            AudioSource.Played.Clear();
             Play.Run("call HomeManager.OnLinePlayCheck", "wait 6");
+            Assert.Contains("BGM_matching", AudioSource.Played);
             Assert.True(!HomeTests.Shown("HomeCanvas/Matching") && NetworkManagerCustom.IsOffline);
             Assert.Equal("Home\n", Play.Run("wait 15", "scene"));
         }

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
+using UnityEngine;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -143,5 +145,21 @@ public class StartTests
 
         Assert.Contains("LoadCanvas/Tips/titleText:", next);
         Assert.NotEqual(tip, next);
+    }
+
+    [Fact]
+    public void ATipWithAnUnreadableTimeShowsItsTenSeconds()
+    {
+        var tips = TipsManager.TipsMasterList;
+        TipsManager.TipsMasterList = new() { new TipsManager.TipsMaster(1, 1, 0, "", "Tips", "ONLY", "Tips", "ONLY") };
+        try
+        {
+            Play.Boot(Play.NewFolder(), serverReachable: false);
+            Play.Run("wait 5");
+            var group = StandIn.SceneObjects.First(g => g.name == "tipsCanvasGroup").GetComponent<UnityEngine.CanvasGroup>();
+            Assert.True(group.alpha >= 1);
+            Assert.Contains("LoadCanvas/Tips/messageText: ONLY", Play.Run("wait 4", "texts"));
+        }
+        finally { TipsManager.TipsMasterList = tips; }
     }
 }

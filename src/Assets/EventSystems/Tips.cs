@@ -75,7 +75,7 @@ public class TipsManager : MonoBehaviour
 		//対象リストに入っていて、かつ有効なのはどれかを調べる
 		var checkList = new List<TipsMaster>();
 		for (int i = 0; i < TipsMasterList.Count; i++) {
-			if (oldId == TipsMasterList [i].id) {
+			if (oldId == TipsMasterList [i].id && TipsMasterList.Exists (t => t.id != oldId && t.active != 0)) {
 				continue;
 			}
 			if (TipsMasterList [i].active == 0) {
@@ -207,7 +207,10 @@ public class TipsManager : MonoBehaviour
 			this.message_en = message_en;
 
 			this.time_count = 10;
-			float.TryParse(time_count, out this.time_count);
+			float count;
+			if (float.TryParse(time_count, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out count)) {
+				this.time_count = count;
+			}
 		}
 	}
 }

@@ -98,7 +98,7 @@ namespace JALNEDOR {
 			var deviceName = SystemInfo.deviceModel;
 			var msg = string.Empty;
 			for (int i = 0, length = Category.Length; i < length; i++) {
-				if (Category[i].Key == _dropdown.captionText.text) {
+				if (_dropdown != null && Category[i].Key == _dropdown.captionText.text) {
 					msg = Category[i].Value;
 					break;
 				}

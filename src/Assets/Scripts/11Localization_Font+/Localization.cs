@@ -154,6 +154,7 @@ public class Localization : ScriptableObject
 
 	public static void SetLocalizationImage(LocalizationImage localizationImage)
 	{
+		Instance._lcalizationImageList.RemoveAll(image => image == null);
 		for(int i = 0; i < Instance._lcalizationImageList.Count; i++)
 		{
 			if(Instance._lcalizationImageList[i] == localizationImage)
@@ -200,7 +201,7 @@ public class Localization : ScriptableObject
 	private string _GetText(string key)
 	{
 		KeyValue kv = GetKeyValue(key, Instance._data);
-		return kv.values[GetLanguageIndex()];
+		return kv == null ? string.Empty : kv.values[GetLanguageIndex()];
 	}
 
 	public static KeyValue GetKeyValue(string key, List<KeyValue> data)

@@ -41,9 +41,9 @@ public class TabParent : MonoBehaviour
     public void Initialize(int startSelectNumber)
     {
       
-        tabs[0].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * 1.2f, tabs[0].rectTransform.sizeDelta.y);
-        tabs[1].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * 0.9f, tabs[1].rectTransform.sizeDelta.y);
-        tabs[2].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * 0.9f, tabs[2].rectTransform.sizeDelta.y);
+        tabs[0].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * (startSelectNumber == 0 ? 1.2f : 0.9f), tabs[0].rectTransform.sizeDelta.y);
+        tabs[1].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * (startSelectNumber == 1 ? 1.2f : 0.9f), tabs[1].rectTransform.sizeDelta.y);
+        tabs[2].rectTransform.sizeDelta = new Vector2(tabDefaultSizeX * (startSelectNumber == 2 ? 1.2f : 0.9f), tabs[2].rectTransform.sizeDelta.y);
 
         selectNumber = startSelectNumber;
         ChengeAction();

@@ -87,14 +87,14 @@ public class SaveDataIDDialog : MonoBehaviour
         buttonCover.SetActive(true);
 
         connect = true;
-        UsedTakeover.Instance.CheckName(inputField[0].text, TextChackSuccess, null);
+        UsedTakeover.Instance.CheckName(inputField[0].text, TextChackSuccess, TextChackFailure);
         while (connect)
         {
             yield return new WaitForSeconds(0);
         }
         
         connect = true;
-        UsedTakeover.Instance.CheckPassword(inputField[1].text, TextChackSuccess2, null);
+        UsedTakeover.Instance.CheckPassword(inputField[1].text, TextChackSuccess2, TextChackFailure);
         while (connect)
         {
             yield return new WaitForSeconds(0);
@@ -159,13 +159,14 @@ public class SaveDataIDDialog : MonoBehaviour
         {
             if (json.takeover == null || json.takeover.data == string.Empty)
             {
+                failureDialog.SetActive(true);
                 return;
             }
             completeDialog.SetActive(true);
             failureDialog.SetActive(false);
             gameObject.SetActive(false);
 
-        }, null);
+        }, () => failureDialog.SetActive(true));
     }
 
     /// <summary>

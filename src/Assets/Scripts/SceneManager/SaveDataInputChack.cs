@@ -94,7 +94,7 @@ public class SaveDataInputChack : MonoBehaviour
         switch (inputType)
         {
             case InputType.Name:
-                UsedTakeover.Instance.CheckName(inputField.text, TextChackSuccess, null);
+                UsedTakeover.Instance.CheckName(inputField.text, TextChackSuccess, TextChackFailure);
                 break;
 
             case InputType.Pass:

@@ -80,7 +80,7 @@ public class SaveDataPassDialog : MonoBehaviour
         loadObj.SetActive(true);
         
         connect = true;
-        UsedTakeover.Instance.CheckPassword(inputField[0].text, TextChackSuccess, null);
+        UsedTakeover.Instance.CheckPassword(inputField[0].text, TextChackSuccess, TextChackFailure);
         while (connect)
         {
             yield return new WaitForSeconds(0);
@@ -127,12 +127,13 @@ public class SaveDataPassDialog : MonoBehaviour
         {
             if (json.takeover == null || json.takeover.data == string.Empty)
             {
+                failureDialog.SetActive(true);
                 return;
             }
             completeDialog.SetActive(true);
             failureDialog.SetActive(false);
             gameObject.SetActive(false);
-        }, null);
+        }, () => failureDialog.SetActive(true));
     }
 
     /// <summary>

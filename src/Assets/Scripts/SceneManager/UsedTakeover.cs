@@ -40,7 +40,7 @@ public class UsedTakeover
     /// <summary>サーバーの引き継ぎデータを取得、uidが無効ならUidMismatch(別の端末からはIDとパスワードで取得し、uidが発行される)</summary>
     public void LoadData(Action<TakeoverCustomJson> success, Action failure, string name = null, string password = null)
     {
-        Send("LoadData", true, success, failure, "name", name, "password", password);
+        Send("LoadData", name == null, success, failure, "name", name, "password", password);
     }
 
     public void UpdateData(string data, Action<TakeoverCustomJson> success, Action failure)

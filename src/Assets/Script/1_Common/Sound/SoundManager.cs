@@ -260,7 +260,7 @@ public class SoundManager : MonoBehaviour
         {
             if (SeSources[i].clip.name == name)
             {
-                SeSources[i].PlayOneShot(SeSources[i].clip, SoundManager.Volume.Se);
+                SeSources[i].PlayOneShot(SeSources[i].clip);
                 break;
             }
         }
@@ -281,6 +281,8 @@ public class SoundManager : MonoBehaviour
     public static void StopBgm()
     {
         BgmSource.Stop();
+        BgmSource.clip = null;
+        NowBgmName = string.Empty;
     }
 
     /// <summary>
@@ -347,7 +349,7 @@ public class SoundManager : MonoBehaviour
     }
 
     public void MeBgmVolumeContorol(float seSeconds, float volume = 0.2f) {
-        Volume.Bgm = volume;
+        BgmSource.volume = volume;
 
         if (meCheckRoutine != null) {
             StopCoroutine(meCheckRoutine);
@@ -362,12 +364,12 @@ public class SoundManager : MonoBehaviour
     System.Collections.IEnumerator MeCheckRoutine(float waitTime) {
         yield return new WaitForSeconds(waitTime - 0.5f);
 
-        while (Volume.Bgm < 1) {
-            Volume.Bgm += 0.02f;
+        while (BgmSource.volume < Volume.Bgm) {
+            BgmSource.volume += 0.02f;
             yield return null;
         }
 
-        Volume.Bgm = 1;
+        BgmSource.volume = Volume.Bgm;
     }
 
     /// <summary>
@@ -378,7 +380,7 @@ public class SoundManager : MonoBehaviour
         if (meCheckRoutine != null) {
             StopCoroutine(meCheckRoutine);
         }
-        Volume.Bgm = 1;
+        BgmSource.volume = Volume.Bgm;
     }
 
     #endregion

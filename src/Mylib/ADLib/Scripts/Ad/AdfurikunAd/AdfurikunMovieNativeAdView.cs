@@ -39,10 +39,11 @@ namespace JALNEDOR.Ad
 
                 UnityEngine.Debug.Log( "AAAAAAAAAAAAAAAAA position : " + p );
                 UnityEngine.Debug.Log( "AAAAAAAAAAAAAAAAA position : " + pc );
-                AdfurikunMovieNativeAdViewUtility.setMovieNativeAdView(0F,0F,UnityEngine.Screen.width,UnityEngine.Screen.height);
-                AdfurikunMovieNativeAdViewUtility.loadMovieNativeAdView();
+                AdfurikunMovieNativeAdViewUtility.setMovieNativeAdView(p.x, p.y, pc.x, pc.y);
+                this._adfurikunMovieNativeAdViewThread = AdfurikunMovieNativeAdViewUtility.GetComponent<AdfurikunMovieNativeAdViewThread>();
+                this._adfurikunMovieNativeAdViewThread.Initialize(_iAdEventList);
             }
-			OnAdLoaded();
+            AdfurikunMovieNativeAdViewUtility.loadMovieNativeAdView();
         }
 
         /// <summary>
