@@ -350,6 +350,7 @@ public class NetworkManagerCustom : NetworkManager
         // 部屋重複リスト初期化
         allRoomNameList = new List<string>();
         directMatchingCount++;
+        timeOutCancel = false;
         pageNo = 0;
         // ロード画面
         SetNetworkLoadingDialog(true);

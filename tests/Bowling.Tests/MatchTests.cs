@@ -183,6 +183,8 @@ public class MatchTests
         Play.Run(Ball("Pin1 Pin2"), "tap PauseButton", "tap PauseDialog/ResignButton");
         var last = Play.ServerState()["users"][SaveData.GenerateId]["history"]?.Last;
         Assert.Equal("InsertBattleResult 1 4_0,2_0", $"{last?["action"]} {last?["result"]} {last?["score_detail"]}");
+        Assert.Equal("Home\n", Play.Run("wait 20", "tap ResultPanel/Buttons/TitleButton", "wait 5", "scene"));
+        Assert.Equal(("1", "0"), (Profile("TotalGames"), Profile("Win")));
     }
 
     [Fact]

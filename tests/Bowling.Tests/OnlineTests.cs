@@ -37,6 +37,26 @@ public class OnlineTests
     }
 
     [Fact]
+    public void StatsAndBallChangeCrossWholeFromACommaDecimalPhone()
+    {
+        HomeTests.StartAtHome();
+        var mine = PlayerParameter.MyParameterCheck.ToArray();
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        var comma = (System.Globalization.CultureInfo)culture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = comma;
+            PlayerParameter.ReceiveStatus(true, PlayerParameter.SendStatus());
+            Assert.Equal(mine, PlayerParameter.Player2Parameter);
+            PlayerParameter.ReceiveBallChange(false, PlayerParameter.SendBallChange());
+            Assert.Equal(mine, PlayerParameter.Player2Parameter);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Contains(mine, v => v % 1 != 0);
+    }
+
+    [Fact]
     public void CancelOrForcedEscapeEndsTheSearch()
     {
         Search();

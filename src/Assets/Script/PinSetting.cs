@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 
@@ -121,19 +122,19 @@ public class PinSetting : MonoBehaviour
         if (checkString.Length > 0 && !string.IsNullOrEmpty(checkString[0]))
         {
             float getXpos = 0f;
-            if (float.TryParse(checkString[0], out getXpos)) pos.x = getXpos;
+            if (float.TryParse(checkString[0], NumberStyles.Float, CultureInfo.InvariantCulture, out getXpos)) pos.x = getXpos;
         }
 
         if (checkString.Length > 1 && !string.IsNullOrEmpty(checkString[1]))
         {
             float getYpos = 0f;
-            if (float.TryParse(checkString[1], out getYpos)) pos.y = getYpos;
+            if (float.TryParse(checkString[1], NumberStyles.Float, CultureInfo.InvariantCulture, out getYpos)) pos.y = getYpos;
         }
 
         if (checkString.Length > 2 && !string.IsNullOrEmpty(checkString[2]))
         {
             float getZpos = 0f;
-            if (float.TryParse(checkString[2], out getZpos)) pos.z = getZpos;
+            if (float.TryParse(checkString[2], NumberStyles.Float, CultureInfo.InvariantCulture, out getZpos)) pos.z = getZpos;
         }
         getVector = pos;
     }

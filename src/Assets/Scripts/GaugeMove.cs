@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 public class GaugeMove : MonoBehaviour
@@ -71,7 +72,7 @@ public class GaugeMove : MonoBehaviour
         ballDefaultAngle = ballModel.transform.eulerAngles;
         ballDefaultScale = ballModel.transform.localScale;
     }
-    private void Start()
+    private void Awake()
     {
         directionDefaultAngle = rotationiParentGauge.localEulerAngles;
         arrowDefaultAngle = rotationParentArrow.transform.localEulerAngles;
@@ -233,17 +234,17 @@ public class GaugeMove : MonoBehaviour
 
     public string SendDiffereceGet()
     {
-        return rotationParentArrow.transform.localEulerAngles.z.ToString() + "," + rotationParentCursor.transform.localEulerAngles.z.ToString();
+        return rotationParentArrow.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + rotationParentCursor.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture);
     }
 
     public void ReceiveDifferenceSet(float getAngle, float cursorAngle)
     {
-        rotationParentArrow.transform.localEulerAngles = new Vector3(0, 0, getAngle);
         rotationParentCursor.transform.localEulerAngles = new Vector3(0, 0, cursorAngle);
         rotationiParentGauge.localEulerAngles = new Vector3(0, 0, cursorAngle);
         arrowU.transform.localEulerAngles = -rotationiParentGauge.localEulerAngles;
 
         ArrowActiveChange(true, true);
+        rotationParentArrow.transform.localEulerAngles = new Vector3(0, 0, getAngle);
         if (GameController.IsDebug) { DebugCorrectionCheck(rotationParentCursor.transform.eulerAngles.z, onePercent); }
 
         zRotaionCheck = getAngle;

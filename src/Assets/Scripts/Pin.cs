@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Pin : MonoBehaviour
@@ -171,7 +172,6 @@ public class Pin : MonoBehaviour
             myRD.velocity = Vector3.zero;
         }
 
-        myRD.velocity = receiveVelocityList[receiveNumber];
         moveTime = 0;
         receiveMove = true;
     }
@@ -245,11 +245,11 @@ public class Pin : MonoBehaviour
         string result = string.Empty;
 
         result += pinNumber.ToString() + "_";
-        result += transform.position.x.ToString() + "," + transform.position.y.ToString() + "," + transform.position.z.ToString() + "_";
+        result += transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture) + "_";
 
-        result += myRD.velocity.x.ToString() + "," + myRD.velocity.y.ToString() + "," + myRD.velocity.z.ToString() + "_";
+        result += myRD.velocity.x.ToString(CultureInfo.InvariantCulture) + "," + myRD.velocity.y.ToString(CultureInfo.InvariantCulture) + "," + myRD.velocity.z.ToString(CultureInfo.InvariantCulture) + "_";
 
-        result += transform.eulerAngles.x.ToString() + "," + transform.eulerAngles.y.ToString() + "," + transform.eulerAngles.z.ToString() + "_";
+        result += transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "_";
 
         if (drop) { result += "1"; }
         else { result += "0"; }

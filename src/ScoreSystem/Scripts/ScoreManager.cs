@@ -583,9 +583,9 @@ public class ScoreManager : MonoBehaviour
             }
             frameScorePlayerList = frameScorePlayer2List;
             //  一旦テキストを表示しない
-            for (int i = 0; i < scorePlayerList.Count; i++)
+            for (int i = 0; i < frameScorePlayerList.Count; i++)
             {
-                scorePlayerList[i].text = string.Empty;
+                frameScorePlayerList[i].text = string.Empty;
             }
             totalScorePlayerText = totalScorePlayer2Text;
             totalScorePlayerText.text = "0";
@@ -1375,7 +1375,7 @@ public class ScoreManager : MonoBehaviour
                 {
                     if (enemyScores[nowFrame][0] == 10)
                     {
-                        if (nowFrame > 1 && enemyScores[nowFrame - 1][0] == 10)
+                        if (nowFrame > 0 && enemyScores[nowFrame - 1][0] == 10)
                         {
                             myScore += 30;
                         }
@@ -1476,7 +1476,7 @@ public class ScoreManager : MonoBehaviour
             {
                 if (enemyScores[nowFrame][0] == 10)
                 {
-                    if (nowFrame > 1 && enemyScores[nowFrame - 1][0] == 10)
+                    if (nowFrame > 0 && enemyScores[nowFrame - 1][0] == 10)
                     {
                         enemyScore += 30;
                     }

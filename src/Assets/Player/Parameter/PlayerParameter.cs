@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class PlayerParameter : MonoBehaviour
@@ -154,7 +155,7 @@ public class PlayerParameter : MonoBehaviour
 
         for (int i = 0; i < MyParameterCheck.Length; i++)
         {
-            returnString += MyParameterCheck[i].ToString();
+            returnString += MyParameterCheck[i].ToString(CultureInfo.InvariantCulture);
             if (i != MyParameterCheck.Length - 1)
             {
                 returnString += ",";
@@ -202,7 +203,7 @@ public class PlayerParameter : MonoBehaviour
             if (!string.IsNullOrEmpty(parameter[i]))
             {
                 float parase = 0;
-                if (float.TryParse(parameter[i], out parase))
+                if (float.TryParse(parameter[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parase))
                 {
                     player1Parameter[i] = parase;
                 }
@@ -250,7 +251,7 @@ public class PlayerParameter : MonoBehaviour
 
         for(int i = 0; i < MyParameterCheck.Length; i++)
         {
-            returnString += MyParameterCheck[i].ToString();
+            returnString += MyParameterCheck[i].ToString(CultureInfo.InvariantCulture);
             if(i != MyParameterCheck.Length - 1)
             {
                 returnString += ",";
@@ -286,7 +287,7 @@ public class PlayerParameter : MonoBehaviour
             if (!string.IsNullOrEmpty(parameter[i]))
             {
                 float parase = 0;
-                if (float.TryParse(parameter[i], out parase))
+                if (float.TryParse(parameter[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parase))
                 {
                     enemyParameter[i] = parase;
                 }

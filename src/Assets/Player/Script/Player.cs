@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 using UnityEngine.UI;
@@ -564,19 +565,19 @@ public class Player : MonoBehaviour
         {
             float touchPosX = inputTouchPos.x / Screen.width;
             float touchPosY = inputTouchPos.y / Screen.height;
-            sendString += touchPosX.ToString() + "," + touchPosY.ToString() + "_";
+            sendString += touchPosX.ToString(CultureInfo.InvariantCulture) + "," + touchPosY.ToString(CultureInfo.InvariantCulture) + "_";
         }
         else if(sendNumber == 1)
         {
-            sendString += worldInputPos.x + "," + moveTouchPos.x + "_";
+            sendString += worldInputPos.x.ToString(CultureInfo.InvariantCulture) + "," + moveTouchPos.x.ToString(CultureInfo.InvariantCulture) + "_";
         }
         else if(sendNumber == 2)
         {
-            sendString += ball.transform.position.x + "," + ball.transform.position.y + "_";
+            sendString += ball.transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + ball.transform.position.y.ToString(CultureInfo.InvariantCulture) + "_";
         }
         else if(3 <= sendNumber && sendNumber <= 6)
         {
-            sendString += ball.transform.position.x + "," + ball.transform.position.y + "_";
+            sendString += ball.transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + ball.transform.position.y.ToString(CultureInfo.InvariantCulture) + "_";
         }
         else
         {

@@ -2,6 +2,7 @@ using JALNEDOR;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -877,6 +878,11 @@ public class GameController : MonoBehaviour
             return;
         }
 
+        if (IsNetworkMyTurn)
+        {
+            TimeUpCount = 0;
+        }
+
         // ボールを投げる命令
         BallShootSend();
 
@@ -1222,6 +1228,7 @@ public class GameController : MonoBehaviour
         {
             Debug.Log("ガーター");
             seName = SoundName.Se.SE_getgutter;
+            SoundManager.PlaySe(seName);
             yield break;
         }
 
@@ -1504,7 +1511,7 @@ public class GameController : MonoBehaviour
         // 対戦形式で条件分け
         if (OnlineMode || isBOT || isOnePersonPlay)
         {   // 通信対戦かBOT戦だったら
-            if (!gameEndOnline)
+            if (!gameEndDialogShown)
             {
                 gameEndDialogShown = true;
                 int netResult = 0;
@@ -1859,7 +1866,7 @@ public class GameController : MonoBehaviour
             pins[i].GetComponent<Rigidbody>().useGravity = true;
             pins[i].GetComponent<Rigidbody>().isKinematic = false;
 
-            float randomXVelocity = UnityEngine.Random.Range(-1, 1);
+            float randomXVelocity = UnityEngine.Random.Range(-1f, 1f);
             if (i % 3 == 0 && i != pins.Length - 1)
             {
                 yield return new WaitForSeconds(0.05f);
@@ -3164,7 +3171,7 @@ public class GameController : MonoBehaviour
             netPlayFinishTime -= timeSecond;
             limitTimeHandi = GetRestTime();
 
-            NetworkPlayer.SetIncreaseTime(timeSecond);
+            NetworkPlayer.SetIncreaseTime(-timeSecond);
         }
     }
 
@@ -3589,6 +3596,7 @@ public class GameController : MonoBehaviour
                 float touchX = 0f;
                 if (float.TryParse(
                      touchVector[0],
+                     NumberStyles.Float, CultureInfo.InvariantCulture,
                      out touchX))
                 {
                     if (sendModeNumber == 0)
@@ -3611,6 +3619,7 @@ public class GameController : MonoBehaviour
                 float touchY = 0f;
                 if (float.TryParse(
                      touchVector[1],
+                     NumberStyles.Float, CultureInfo.InvariantCulture,
                      out touchY))
                 {
                     if (sendModeNumber == 0)
@@ -3651,13 +3660,13 @@ public class GameController : MonoBehaviour
 
         // 投球するときの必要パラメータを送信
         string sendMessage = "Test: BallShootSend";
-        sendMessage = ball.ThrowPower.ToString() + ",";
+        sendMessage = ball.ThrowPower.ToString(CultureInfo.InvariantCulture) + ",";
 
         sendMessage += ball.
-           XthrowPower.ToString() + ",";
+           XthrowPower.ToString(CultureInfo.InvariantCulture) + ",";
 
-        sendMessage += ball.YTorque.ToString() + ",";
-        sendMessage += ball.XPosCheck().ToString() + ",";
+        sendMessage += ball.YTorque.ToString(CultureInfo.InvariantCulture) + ",";
+        sendMessage += ball.XPosCheck().ToString(CultureInfo.InvariantCulture) + ",";
         sendMessage += (gaugeMove.SendDiffereceGet());
         NetworkPlayer.SetBallShoot(sendMessage);
     }
@@ -3684,6 +3693,7 @@ public class GameController : MonoBehaviour
             float powerNumber = 0f;
             if (float.TryParse(
                     ballMoveSt[4],
+                    NumberStyles.Float, CultureInfo.InvariantCulture,
                     out powerNumber))
             {
                 sendPower = powerNumber;
@@ -3696,6 +3706,7 @@ public class GameController : MonoBehaviour
             float changeCountNumber = 0f;
             if (float.TryParse(
                     ballMoveSt[5],
+                    NumberStyles.Float, CultureInfo.InvariantCulture,
                     out changeCountNumber))
             {
                 sendChangeCount = changeCountNumber;
@@ -3714,6 +3725,7 @@ public class GameController : MonoBehaviour
             float powerNumber = 0f;
             if (float.TryParse(
                     ballMoveSt[number],
+                    NumberStyles.Float, CultureInfo.InvariantCulture,
                     out powerNumber))
             {
                 number2 = powerNumber;
@@ -4654,6 +4666,7 @@ public class GameController : MonoBehaviour
                 float touchX = 0f;
                 if (float.TryParse(
                      touchVector[0],
+                     NumberStyles.Float, CultureInfo.InvariantCulture,
                      out touchX))
                 {
                     if (sendModeNumber == 0)
@@ -4672,6 +4685,7 @@ public class GameController : MonoBehaviour
                 float touchY = 0f;
                 if (float.TryParse(
                      touchVector[1],
+                     NumberStyles.Float, CultureInfo.InvariantCulture,
                      out touchY))
                 {
                     if (sendModeNumber == 0)
@@ -4701,13 +4715,13 @@ public class GameController : MonoBehaviour
     void BotBallShootSend()
     {
         // 投球するときの必要パラメータを送信
-        string sendMessage = ball.ThrowPower.ToString() + ",";
+        string sendMessage = ball.ThrowPower.ToString(CultureInfo.InvariantCulture) + ",";
 
         sendMessage += ball.
-           XthrowPower.ToString() + ",";
+           XthrowPower.ToString(CultureInfo.InvariantCulture) + ",";
 
-        sendMessage += ball.YTorque.ToString() + ",";
-        sendMessage += ball.XPosCheck().ToString() + ",";
+        sendMessage += ball.YTorque.ToString(CultureInfo.InvariantCulture) + ",";
+        sendMessage += ball.XPosCheck().ToString(CultureInfo.InvariantCulture) + ",";
         sendMessage += (gaugeMove.SendDiffereceGet());
         BotBallShootReceive(sendMessage);
     }
@@ -4729,6 +4743,7 @@ public class GameController : MonoBehaviour
             float powerNumber = 0f;
             if (float.TryParse(
                     ballMoveSt[4],
+                    NumberStyles.Float, CultureInfo.InvariantCulture,
                     out powerNumber))
             {
                 sendPower = powerNumber;
@@ -4741,6 +4756,7 @@ public class GameController : MonoBehaviour
             float changeCountNumber = 0f;
             if (float.TryParse(
                     ballMoveSt[5],
+                    NumberStyles.Float, CultureInfo.InvariantCulture,
                     out changeCountNumber))
             {
                 sendChangeCount = changeCountNumber;
@@ -4831,7 +4847,7 @@ public class GameController : MonoBehaviour
                         break;
                 }
 
-                if (pinPosition != 0 &&
+                if (pinPosition != 1 &&
                     pinPosition != 5)
                 {
                     positionCheck = true;
