@@ -302,7 +302,7 @@ public class ItemInformationDialog : MonoBehaviour
         string expSt = string.Empty;
 
         int mstNumber = itemId - 1;
-        if (itemType == ItemType.Ball)
+        if (itemtype == ItemType.Ball)
         {
             level = SaveData.BallLevelLoad(itemId);
             expSt = MstDatas.BallMsts[mstNumber].nextLevelCard;
@@ -313,7 +313,7 @@ public class ItemInformationDialog : MonoBehaviour
             expSt = MstDatas.EquipmentsMsts[mstNumber].nextLevelCard;
         }
 
-        if (itemType == ItemType.Ball)
+        if (itemtype == ItemType.Ball)
         {
             newExp = SaveData.BallExpLoad(itemId);
         }

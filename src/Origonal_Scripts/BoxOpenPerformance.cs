@@ -270,7 +270,7 @@ public class BoxOpenPerformance : MonoBehaviour
 
             InformationCheck(i);
 
-            countText.gameObject.SetActive(!levelMaxItem);
+            countText.gameObject.SetActive(!levelMaxItem && rewardNumberList[i] != 2);
 
             countText.color = new Color(countText.color.r, countText.color.g, countText.color.b, 1);
 

@@ -66,7 +66,7 @@ public class EquipSet : MonoBehaviour
 			{
 				itemLevel = 1;
 			}
-			PlayerSetting.EquipmentSet (itemId, SaveData.EquipmentLevelLoad (itemId));
+			PlayerSetting.EquipmentSet (itemId, itemLevel);
 		} else if (ballCheck) 
 		{
 			itemLevel = SaveData.BallLevelLoad (itemId);
@@ -74,7 +74,7 @@ public class EquipSet : MonoBehaviour
 			{
 				itemLevel = 1;
 			}
-			PlayerSetting.BallSet (itemId, SaveData.BallLevelLoad (itemId));
+			PlayerSetting.BallSet (itemId, itemLevel);
 		}
 
 	}

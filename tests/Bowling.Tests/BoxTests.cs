@@ -56,6 +56,16 @@ public class BoxTests : IDisposable
     }
 
     [Fact]
+    public void UnsentCountdownWithoutSavedTimeRestartsAtLoad()
+    {
+        HomeTests.StartAtHome();
+        Play.Run(Check(0), Unlock, "frames 10");
+        (SaveData.BoxOpenTime, SaveData.BoxDateSendCheck) = (string.Empty, 1);
+        Play.Boot(Play.Folder);
+        Assert.Contains("Slot0/Box/UnLockIcons/Time: 00:00:0", Play.Run("frames 240", "texts"));
+    }
+
+    [Fact]
     public void OpenCreditsDrawShownTapByTap()
     {
         HomeTests.StartAtHome(coins: 0);

@@ -112,6 +112,16 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void SavedItemsWithoutALevelAreSetAtLevelOne()
+    {
+        HomeTests.StartAtHome();
+        (SaveData.GloveID, SaveData.BallID) = (4, 2);
+        Play.Boot(Play.Folder);
+        Play.Run("frames 240");
+        Assert.Equal((4f, 4f), (PlayerParameter.GlovePower, PlayerParameter.BallPower));
+    }
+
+    [Fact]
     public void TappingThePreviewTurnsTheFacesButNotToTheClosedOne()
     {
         HomeTests.StartAtHome();

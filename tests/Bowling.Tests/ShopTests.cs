@@ -78,6 +78,9 @@ public class ShopTests
         Assert.Equal(Enumerable.Range(0, 3).Select(i => Price(sale, i)), prices);
 
         var stored = (string)User()["daily_sale"];
+        SaveData.DailySaleSendCheck = 1; // an update left unsent: the start reads the saved lineup
+        Reboot();
+        Assert.Equal(stored, (string)User()["daily_sale"]);
         Reboot();
         Assert.Equal(stored, (string)User()["daily_sale"]);
     }

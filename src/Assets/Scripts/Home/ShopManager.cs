@@ -970,7 +970,7 @@ public class ShopManager:MonoBehaviour
             SaveData.DailySaleSoldOutRecord(i, soldOuts[i] ? 1 : 0);
         }
 
-        SaveData.DailySaleReceiveTime = oldReceiveTime;
+        SaveData.DailySaleReceiveTime = receiveTime;
        
     }
 

@@ -111,8 +111,8 @@ public class MotionCamera : MonoBehaviour
 
         if(isAutoRotate)
         {
-            float addX = -1 * Time.deltaTime;
-            float addY= -10 * Time.deltaTime;
+            float addX = -1 * rotateVecX * Time.deltaTime;
+            float addY= -10 * rotateVecY * Time.deltaTime;
             transform.parent.transform.Rotate(new Vector3(addX, addY, 0));
         }
 

@@ -823,6 +823,7 @@ public class EquipmentManager : MonoBehaviour
 
             // コピーしたオブジェクト削除
             Destroy(copyDialog.gameObject);
+            if ((ItemType)selectItemNumber == ItemType.Accessory) { Destroy(dialogParent); }
         }
 
         StartCoroutine(LevelUpWaitAction(selectItemNumber, id, skipCheck));

@@ -377,7 +377,7 @@ public class RewardBox : MonoBehaviour
                 break;
             }
 
-            coinCount += returnCoin;
+            coinCount += retExp;
 
             if ( coinUseBoolean )
             {

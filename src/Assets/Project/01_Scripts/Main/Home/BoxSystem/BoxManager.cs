@@ -724,7 +724,7 @@ public class BoxManager : MonoBehaviour
 
         //ここからはダイアモンドを消費できた時の処理
 
-        int shortTime = (int)OpenCountTime;
+        int shortTime = slotNumber == selectNumber - 1 ? (int)OpenCountTime : MstDatas.BoxMstList[BoxIDs[slotNumber] - 1].ot;
 
         BoxOpen(slotNumber, () =>
         {
@@ -824,7 +824,7 @@ public class BoxManager : MonoBehaviour
 
         BoxOpenTime = SaveData.BoxOpenTime;
 
-        if (BoxOpenTime == null)
+        if (string.IsNullOrEmpty(BoxOpenTime))
         {
             //箱の時間を設定
             BoxOpenTime = DateTime.Now.ToString();
