@@ -175,7 +175,7 @@ public class BoxTests : IDisposable
         Assert.Equal((coins, unknown.i), (SaveData.CoinCount, BoxManager.BoxIDs[1]));
         Assert.False(Shown("BoxOpenPerformance") || Shown("CommunicationErrorDialog") || User()["box_opens"] != null);
 
-        GameServer.GameServer.Start(int.Parse(Environment.GetEnvironmentVariable("BOWLING_SERVER_PORT")), Path.Combine(Play.Folder, "server")).Stop();
+        Play.Server(false);
         Play.Run(Check(0), Unlock, "frames 10");
         Assert.True(Shown("CommunicationErrorDialog"));
     }

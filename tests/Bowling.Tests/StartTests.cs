@@ -39,6 +39,13 @@ public static class Play
 
     public static JObject Seed() => JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "seed.json")));
 
+    /// <summary>Stops the game's server (a network error from then on) or starts it again on the same port and data.</summary>
+    public static void Server(bool up)
+    {
+        var server = GameServer.GameServer.Start(int.Parse(Environment.GetEnvironmentVariable("BOWLING_SERVER_PORT")), Path.Combine(Folder, "server"));
+        if (!up) server.Stop();
+    }
+
     public static JObject ServerState() => JObject.Parse(File.ReadAllText(Path.Combine(Folder, "server", "server.json")));
 
     static int FreePort()
@@ -156,7 +163,7 @@ public class StartTests
         {
             Play.Boot(Play.NewFolder(), serverReachable: false);
             Play.Run("wait 5");
-            var group = StandIn.SceneObjects.First(g => g.name == "tipsCanvasGroup").GetComponent<UnityEngine.CanvasGroup>();
+            var group = StandIn.SceneObjects.First(g => g.name == "tipsCanvasGroup").GetComponent<CanvasGroup>();
             Assert.True(group.alpha >= 1);
             Assert.Contains("LoadCanvas/Tips/messageText: ONLY", Play.Run("wait 4", "texts"));
         }

@@ -47,24 +47,18 @@ public class TransferTests
         Assert.True(Shown("SaveDataDialog/SendButton/Cover"));
     }
 
-    static void Server(bool up)
-    {
-        var server = GameServer.GameServer.Start(int.Parse(Environment.GetEnvironmentVariable("BOWLING_SERVER_PORT")), Path.Combine(Play.Folder, "server"));
-        if (!up) server.Stop();
-    }
-
     [Fact]
     public void ANetworkErrorEndsEachNameAndPasswordCheck()
     {
         HomeTests.StartAtHome();
         OpenSaveData();
-        Server(false);
+        Play.Server(false);
         Play.Run("type SaveDataDialog/Id/InputField alice", "frames 2");
         Assert.False(Shown("SaveDataDialog/Id/Loading"));
-        Server(true);
+        Play.Server(true);
         Play.Run("type SaveDataDialog/Id/InputField alice", "type SaveDataDialog/Password/InputField pass1", "tap SaveDataDialog/SendButton");
 
-        Server(false);
+        Play.Server(false);
         Play.Run("tap Window/SaveDataButton", "tap SaveDataChangeDialog/IDButton", "type SaveDataIDDialog/Input0/InputField bob1", "type SaveDataIDDialog/Input1/InputField pass1");
         Play.Run("tap SaveDataChangeDialog/PassButton", "type SaveDataPassDialog/Input0/InputField pass1", "type SaveDataPassDialog/Input1/InputField pass2", "frames 2");
         Assert.False(Shown("SaveDataIDDialog/Loading") || Shown("SaveDataPassDialog/Loading"));

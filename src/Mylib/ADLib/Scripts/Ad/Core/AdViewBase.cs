@@ -44,12 +44,6 @@ namespace JALNEDOR.Ad
             }
         }
 
-        protected void OnAdLoaded(params object[] args)
-        {
-            AdStatus = AdStatus.Loaded;
-            foreach (var e in _iAdEventList.ToArray()) e.OnAdLoaded(args);
-        }
-
         protected void OnAdOpening(params object[] args)
         {
             foreach (var e in _iAdEventList.ToArray()) e.OnAdOpening(args);
