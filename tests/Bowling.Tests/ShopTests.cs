@@ -131,7 +131,9 @@ public class ShopTests
         Assert.Equal(1000 + VideoCoinParent.VideoGetCoinNum, SaveData.CoinCount);
         Assert.Equal(ServerSave.VideoCoinMaxCount - 1, SaveData.VideoCoinCheckCount);
         Assert.Contains("VideoCoinGetDialog/Message:", screen);
-        Assert.Contains("VideoCoin/RewardCoinOff/Time: 00:29:5", screen);
+        // the recovery wait, or the time left to the daily reset when that comes first
+        var left = Math.Min(ServerSave.VideoCoinRecoverySecond, (DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds);
+        Assert.InRange(TimeSpan.Parse(Regex.Match(screen, @"RewardCoinOff/Time: (\S+)").Groups[1].Value).TotalSeconds, left - 10, left + 1);
         Assert.False(HomeTests.Shown("HomeCanvas/Home/VideoCoin/RewardCoinButton"));
         Assert.True(Logged("InsertVideo"));
     }
