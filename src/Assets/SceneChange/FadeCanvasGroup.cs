@@ -18,7 +18,7 @@ namespace SceneChangeEffect
         /// <summary>
         /// フェードイン/アウトで使う画像の色
         /// </summary>
-        private float color;
+        private float alpha;
 
         /// <summary>
         /// フェードイン/アウトのスピード
@@ -34,9 +34,9 @@ namespace SceneChangeEffect
             gameObject.SetActive(true);
             DontDestroyOnLoad(gameObject);
 
-            color = image.alpha;
-            color = 1;
-            image.alpha = color;
+            alpha = image.alpha;
+            alpha = 1;
+            image.alpha = alpha;
         }
 
         /// <summary>
@@ -47,9 +47,9 @@ namespace SceneChangeEffect
             gameObject.SetActive(true);
             DontDestroyOnLoad(gameObject);
 
-            color = image.alpha;
-            color = 0;
-            image.alpha = color;
+            alpha = image.alpha;
+            alpha = 0;
+            image.alpha = alpha;
         }
 
         /// <summary>
@@ -57,18 +57,18 @@ namespace SceneChangeEffect
         /// </summary>
         public bool LoadEffectIn()
         {
-            color -= speed;
+            alpha -= speed;
 
-            if (color <= 0)
+            if (alpha <= 0)
             {
-                color = 0;
+                alpha = 0;
 
-                image.alpha = color;
+                image.alpha = alpha;
 
                 return true;
             }
 
-            image.alpha = color;
+            image.alpha = alpha;
 
             return false;
         }
@@ -78,17 +78,17 @@ namespace SceneChangeEffect
         /// </summary>
         public bool LoadEffectOut()
         {
-            color += speed;
+            alpha += speed;
 
-            if (color >= 1)
+            if (alpha >= 1)
             {
-                color = 1;
-                image.alpha = color;
+                alpha = 1;
+                image.alpha = alpha;
 
                 return true;
             }
 
-            image.alpha = color;
+            image.alpha = alpha;
 
             return false;
         }
