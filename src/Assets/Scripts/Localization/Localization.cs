@@ -172,8 +172,8 @@ public class Localization : ScriptableObject
 		for(int i = _keyAndUGUITextList.Count - 1; i >= 0; i--)
 		{
 			var t = _keyAndUGUITextList[i].text;
-			var isText = (t is Object) ? (t == null) : true;
-			if(isText)
+			var isMissing = (t is Object) ? (t == null) : true;
+			if(isMissing)
 			{
 				_keyAndUGUITextList.RemoveAt(i);
 			}
