@@ -51,7 +51,7 @@ public class SceneChange
     private static SceneChangeEffect.FadeInOut CreateSceneChangeFadeInOut()
     {
         GameObject go = Resources.Load("SceneChangeEffect/FadeInOut") as GameObject;
-        go = (GameObject)GameObject.Instantiate(go);
+        go = GameObject.Instantiate(go);
         go.SetActive(false);
         return go.GetComponent<SceneChangeEffect.FadeInOut>();
     }
@@ -77,7 +77,7 @@ public class SceneChange
     private static SceneChangeEffect.FadeCanvasGroup CreateSceneChangeFadeCanvasGroup()
     {
         GameObject go = Resources.Load("SceneChangeEffect/FadeCanvasGroup") as GameObject;
-        go = (GameObject)GameObject.Instantiate(go);
+        go = GameObject.Instantiate(go);
         go.SetActive(false);
         return go.GetComponent<SceneChangeEffect.FadeCanvasGroup>();
     }
