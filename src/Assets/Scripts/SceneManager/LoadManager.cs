@@ -39,7 +39,7 @@ public class LoadManager : MonoBehaviour
 
     protected Func<IEnumerator>[] LoadInitializeProcess()
     {
-        var ip = new Func<IEnumerator>[]
+        return new Func<IEnumerator>[]
         {
             GeneralLoad,
             RegisterUser,   // ユーザー登録
@@ -49,7 +49,6 @@ public class LoadManager : MonoBehaviour
             SetIdLoad,      // キャラクター設定
             TipsLoad        // TIPS取得
         };
-        return ip;
     }
 
     private void Start()
@@ -123,16 +122,16 @@ public class LoadManager : MonoBehaviour
     private IEnumerator LoadInitialize()
     {
         var loadProcess = LoadInitializeProcess();
-        int daLength = 1;
+        int processCount = 1;
         
         // 読み込み失敗時もロードゲージが動いて50%以下で止まるため変更.
         if (null != loadProcess)
         {
             // 初期化メソッドの数を取得
-            daLength = loadProcess.Length;
+            processCount = loadProcess.Length;
 
             // データ読み込みの初期化
-            for (int i = loadNumber; i < daLength; i++)
+            for (int i = loadNumber; i < processCount; i++)
             {
                 // % 取得.
                 NowPercentCheck(i, loadProcess.Length);
