@@ -90,19 +90,16 @@ public class VideoCoinParent : MonoBehaviour
 
         if (s >= 60 * 60)
         {
-            h = (int)(s / (60 * 60));
+            h = s / (60 * 60);
             s -= h * 60 * 60;
         }
         if (s >= 60)
         {
-            m = (int)(s / 60);
+            m = s / 60;
             s -= m * 60;
         }
 
-        string countDownText = string.Empty;
-        countDownText = h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
-
-        timeCountText.text = countDownText;
+        timeCountText.text = h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
     }
 
     private void CheckOnActive(int checkCount)
