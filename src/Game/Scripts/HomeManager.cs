@@ -290,12 +290,12 @@ public class HomeManager : MonoBehaviour
             }
             else
             {
-                DateTime getTime = (DateTime)json.getHomeInfo.GetVideoCoinTime;
+                DateTime getTime = json.getHomeInfo.GetVideoCoinTime;
                 VideoCoinSettingAction(getTime, DateTime.Parse(json.serverDateTime));
                 SaveData.VideoCoinSendClear = 0;
             }
 
-            FreeBoxSet((DateTime)json.getHomeInfo.GetFreeBoxTime, DateTime.Parse(json.serverDateTime));
+            FreeBoxSet(json.getHomeInfo.GetFreeBoxTime, DateTime.Parse(json.serverDateTime));
             rewardLoadEnd = true;
             boxManager.BoxManagerInitialize(true, json.getHomeInfo.gi, json.getHomeInfo.bs, json.serverDateTime);
             shopManager.Initialize(true, json.getHomeInfo.ds, json.serverDateTime);
@@ -715,7 +715,7 @@ public class HomeManager : MonoBehaviour
                     GameHistory.VideoTitleArray[(int)videoType - 1],
                     (int)videoType,
                     1,
-                    100
+                    VideoCoinParent.VideoGetCoinNum
                 );
             }
             catch { }
@@ -851,7 +851,7 @@ public class HomeManager : MonoBehaviour
     {
         UserTbl.FreeBoxCheckTime((json) =>
         {
-            FreeBoxSet((DateTime)json.freeBoxTime.GetFreeBoxTime, DateTime.Parse(json.serverDateTime));
+            FreeBoxSet(json.freeBoxTime.GetFreeBoxTime, DateTime.Parse(json.serverDateTime));
         },
         () =>
         {
@@ -872,8 +872,7 @@ public class HomeManager : MonoBehaviour
 
     void FreeBoxSet(DateTime checkTime, DateTime nowTime)
     {
-        DateTime getTime = checkTime;
-        if (getTime.Year <= 2018 && getTime.Month <= 9)
+        if (checkTime.Year <= 2018 && checkTime.Month <= 9)
         {
             freeBoxParent.FreeBoxSet(0, false);
         }
