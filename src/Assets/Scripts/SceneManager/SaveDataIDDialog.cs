@@ -94,7 +94,7 @@ public class SaveDataIDDialog : MonoBehaviour
         }
         
         connect = true;
-        UsedTakeover.Instance.CheckPassword(inputField[1].text, TextChackSuccess2, TextChackFailure);
+        UsedTakeover.Instance.CheckPassword(inputField[1].text, PasswordCheckSuccess, TextChackFailure);
         while (connect)
         {
             yield return new WaitForSeconds(0);
@@ -132,7 +132,7 @@ public class SaveDataIDDialog : MonoBehaviour
         connect = false;
         inputOk[0] = result;
     }
-    private void TextChackSuccess2(bool result)
+    private void PasswordCheckSuccess(bool result)
     {
         connect = false;
         inputOk[1] = result;
