@@ -346,13 +346,13 @@ public class ScoreManager : MonoBehaviour
             Text newResultFrameText = FrameScoreInsAction(resultFrameScorePlayer1Text, i, (i == 0), (i == MaxRound - 1), resultFrameScoreInterval, 14,
             new Vector3(resultScoresTextScale, resultScoresTextScale, resultScoresTextScale));
 
-            int posY = 0;
+            int totalScore = 0;
             for (var c = 0; c <= i; c++)
             {
-                posY += player1FrameScore[c];
+                totalScore += player1FrameScore[c];
             }
 
-            newResultFrameText.text = posY.ToString();
+            newResultFrameText.text = totalScore.ToString();
         }
 
         for (int i = 0; i < player2FrameScore.Count; i++)
@@ -360,13 +360,13 @@ public class ScoreManager : MonoBehaviour
             Text newResultFrameText = FrameScoreInsAction(resultFrameScorePlayer2Text, i, (i == 0), (i == MaxRound - 1), resultFrameScoreInterval, 14,
             new Vector3(resultScoresTextScale, resultScoresTextScale, resultScoresTextScale));
 
-            int posY = 0;
+            int totalScore = 0;
             for (var c = 0; c <= i; c++)
             {
-                posY += player2FrameScore[c];
+                totalScore += player2FrameScore[c];
             }
 
-            newResultFrameText.text = posY.ToString();
+            newResultFrameText.text = totalScore.ToString();
         }
 
         resultThrowScorePlayer1Text.gameObject.SetActive(false);
@@ -658,7 +658,7 @@ public class ScoreManager : MonoBehaviour
                         frameScorePlayerList[showScoreNumber].gameObject.SetActive(true);
                     }
 
-                    frameScorePlayerList[showScoreNumber].text = ((object)frameScoreText).ToString();
+                    frameScorePlayerList[showScoreNumber].text = frameScoreText;
                 }
                 showScoreNumber++;
             }
