@@ -165,7 +165,7 @@ public class GameController : MonoBehaviour
     int sendAllScore;           // Battle_Result -> ユーザースコア
     int sendAllScoreEnemy;      // Battle_Result -> 相手スコア
     int sendPlayTime;           // Battle_Result -> プレイ時間
-    float senDatchingWaitTime;  // Battle_Result -> マッチングの時間
+    float sendMatchingWaitTime; // Battle_Result -> マッチングの時間
     int sendStampCount;         // Battle_Result -> スタンプ未使用回数
 
     #endregion
@@ -944,13 +944,11 @@ public class GameController : MonoBehaviour
         // ゲームの時間速度をデフォルトに戻す
         Time.timeScale = 1f;
 
-        int hitPinCountTemp = hitPinCount;
         if (pinCount == -1)
         {
             pinCount = 0;
         }
 
-        hitPinCountTemp += pinCount;
         if (pinCount == 0)
         {
             pinCount = -1;
@@ -3719,7 +3717,7 @@ public class GameController : MonoBehaviour
 
     private float BallPowersSet(int number, string[] ballMoveSt)
     {
-        float number2 = 0f;
+        float power = 0f;
         if (!string.IsNullOrEmpty(ballMoveSt[number]))
         {
             float powerNumber = 0f;
@@ -3728,11 +3726,11 @@ public class GameController : MonoBehaviour
                     NumberStyles.Float, CultureInfo.InvariantCulture,
                     out powerNumber))
             {
-                number2 = powerNumber;
+                power = powerNumber;
             }
         }
 
-        return number2;
+        return power;
     }
 
     private void PinStatusSend()
@@ -4525,7 +4523,7 @@ public class GameController : MonoBehaviour
                     new Vector2(xPercent * Screen.width, yPercent * Screen.height);
 
                 Vector2 worldPos =
-                (Vector2)canvasCamera.ScreenToWorldPoint(
+                canvasCamera.ScreenToWorldPoint(
                     new Vector3(touchPos.x, touchPos.y, 0f));
 
                 botTestPos.gameObject.transform.position =
