@@ -1,4 +1,4 @@
-// The throw-test scene of src/Pririvik (Ball.cs: BallFiring with PositionCalculation; the scene file is not here):
+// The throw-test scene of BallFiring (src/Assets/Scripts/BallFiring.cs, with PositionCalculation; the scene file is not here):
 // a lane with pins, the ball, its predicted path markers and the power/torque input fields. Space throws, A reloads.
 using UnityEngine;
 using UnityEngine.UI;
