@@ -90,8 +90,7 @@ public class Result : MonoBehaviour
 			{
 				pravtice.gameObject.SetActive(true);
 
-				var id = BoxManager.BoxIDs[0];
-				boxId = id;
+				boxId = BoxManager.BoxIDs[0];
 				
 				homeText.gameObject.SetActive(false);
 				nextText.gameObject.SetActive(true);
@@ -109,7 +108,7 @@ public class Result : MonoBehaviour
 			plusRate = 0;
 		}
 
-		Debug.Log((object)("リザルト: 勝敗=" + player1 + ", タイプ=" + resultNumber + ", コイン=" + plusPlusCoin + ", レート=" + plusRate + ", 箱=" + boxId));
+		Debug.Log("リザルト: 勝敗=" + player1 + ", タイプ=" + resultNumber + ", コイン=" + plusPlusCoin + ", レート=" + plusRate + ", 箱=" + boxId);
 
 		int player1Score = scoreManager.AllScorePlayer1();
 		int player2Score = scoreManager.AllScorePlayer2();
@@ -252,7 +251,7 @@ public class Result : MonoBehaviour
 		}
 		catch
 		{
-			Debug.LogError((object)("Result Error: Box Sprite : BoxID = " + boxId));
+			Debug.LogError("Result Error: Box Sprite : BoxID = " + boxId);
 		}
 
 		int nowRate = SaveData.AllRate - plusRate;
