@@ -237,7 +237,7 @@ public class Player : MonoBehaviour
             }
             else if (flickStart == false)
             {
-                punipuniController.PuniSet(PunipuniController.PuniType.Start, gaugeMove.GetBallRigid.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / 25f);
+                punipuniController.PuniSet(PunipuniController.PuniType.Start, gaugeMove.GetBallRigid.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / AddPowerMax);
             }
             
             Vector3 tochEndWorldPos = canvasCamera.ScreenToWorldPoint(touchEndPos);
@@ -249,7 +249,7 @@ public class Player : MonoBehaviour
             gaugeMove.BallModelMove(touchPos, backPlayerMoveSpeed / AddPowerMax);
 
             ball.PredictionPosCheck();
-            punipuniController.PuniSet(PunipuniController.PuniType.Update, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / 25f);
+            punipuniController.PuniSet(PunipuniController.PuniType.Update, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / AddPowerMax);
         }
 
         //ゲージを始める
@@ -259,7 +259,7 @@ public class Player : MonoBehaviour
             {
                 flickStart = true;       //ゲージスタート
                 gameController.FlickGageStart();
-                punipuniController.PuniSet(PunipuniController.PuniType.Start, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / 25f);
+                punipuniController.PuniSet(PunipuniController.PuniType.Start, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / AddPowerMax);
             }
             else if(!DirectionAngleLock)
             {
@@ -289,7 +289,7 @@ public class Player : MonoBehaviour
         ball.ThrowPower = ball.ThrowPowerDefault;
         ball.YTorque = 0f;
         gameController.FlickGageCancel();
-        punipuniController.PuniSet(PunipuniController.PuniType.End, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / 25f);
+        punipuniController.PuniSet(PunipuniController.PuniType.End, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / AddPowerMax);
     }
 
     public void ThrowCancelDirect(Vector3 touchPos)
@@ -390,7 +390,7 @@ public class Player : MonoBehaviour
         flickStart = false;
 
         //punipuni無効化
-        punipuniController.PuniSet(PunipuniController.PuniType.End, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / 25f);
+        punipuniController.PuniSet(PunipuniController.PuniType.End, cursor.transform.position, gaugeMove.GetBallRigid.transform.position, addPower / AddPowerMax);
 
         gaugeMove.BallModelReset();
         addPower = 0f;
