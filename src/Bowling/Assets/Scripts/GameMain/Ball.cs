@@ -129,12 +129,12 @@ public class Ball : MonoBehaviour
 
             if(ballModel.ballModelRigit.angularVelocity.x < throwMaxAnguler)
             {
-                var t = ballModel.ballModelRigit.angularVelocity;
-                var oil = OilArea.OilCheck(transform.position);
-                t.x += throwMaxAnguler * (oil / 9);
-                if (t.x > throwMaxAnguler) t.x = throwMaxAnguler;
+                var angularVelocity = ballModel.ballModelRigit.angularVelocity;
+                var nowOil = OilArea.OilCheck(transform.position);
+                angularVelocity.x += throwMaxAnguler * (nowOil / 9);
+                if (angularVelocity.x > throwMaxAnguler) angularVelocity.x = throwMaxAnguler;
 
-                ballModel.ballModelRigit.angularVelocity = t;
+                ballModel.ballModelRigit.angularVelocity = angularVelocity;
             }
         }
     }
@@ -356,9 +356,9 @@ public class Ball : MonoBehaviour
         {
             v = movePositonList[oneBeforeNumber];
 
-            var Oil = OilArea.OilCheck(movePositonList[oneBeforeNumber]);
+            var beforeOil = OilArea.OilCheck(movePositonList[oneBeforeNumber]);
 
-            oil += Oil / 10;
+            oil += beforeOil / 10;
             var curve = torque * oil;
             force2 = force + new Vector3(curve, 0, 0) * (time * massRotaionCheck);
             count = frameCheck;
