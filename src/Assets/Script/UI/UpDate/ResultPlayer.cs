@@ -35,9 +35,9 @@ public class ResultPlayer : MonoBehaviour
 	public bool IsShowWinEnd
 	{ get; set; }
 	
-	public void Initialize(int isWin, string playerName, int totalScore, bool isOnePlay = false)
+	public void Initialize(int resultNumber, string playerName, int totalScore, bool isOnePlay = false)
 	{
-		this.winnerIcon.sprite = isOnePlay ? winnerIconSpriteList[3] : winnerIconSpriteList[isWin];
+		this.winnerIcon.sprite = isOnePlay ? winnerIconSpriteList[3] : winnerIconSpriteList[resultNumber];
 		this.playerNameText.text = playerName;
 		this.totalScoreText.text = this.nowTotalScore.ToString();
 		this.totalScore = totalScore;
@@ -45,7 +45,7 @@ public class ResultPlayer : MonoBehaviour
 		this.winnerIcon.gameObject.SetActive(false);
 		this.totalScoreText.gameObject.SetActive(false);
 
-		this.isWin = (isWin == 0);
+		this.isWin = (resultNumber == 0);
 
 		if (isOnePlay)
 		{
