@@ -31,7 +31,7 @@ public class GaugeMove : MonoBehaviour
     [SerializeField] private DummyBallModel ballModel = null;                                                       //	構えて移動させるボール
     [SerializeField] private Animator justEf = null;                                                                //	ジャストストップ演出
 
-    [HeaderAttribute("デバッグ")]
+    [Header("デバッグ")]
     [SerializeField] private Transform[] correctionChecks = null;                                                   //	補正チェック
 
     /// - 変数
