@@ -27,7 +27,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列数がMaxLevel未満ならエラー
 		if(powerData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"装備パワーのデータが足りません！");
+			Debug.LogError("装備パワーのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -52,7 +52,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列数がmaxLevel未満ならエラー
 		if(curveData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"装備カーブのデータが足りません！");
+			Debug.LogError("装備カーブのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -77,7 +77,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列がmaxLevel未満ならエラー
 		if(controlData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"装備コントロールのデータが足りません！");
+			Debug.LogError("装備コントロールのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -102,7 +102,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列がmaxlevel未満ならエラー
 		if(imaginationData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"装備予測線のデータが足りません！");
+			Debug.LogError("装備予測線のデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -169,7 +169,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列数がMaxLevel未満ならエラー
 		if(powerData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"ボールパワーのデータが足りません！");
+			Debug.LogError("ボールパワーのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -193,7 +193,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列がMaxLevel未満ならエラー
 		if(curveData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"ボールカーブのデータが足りません！");
+			Debug.LogError("ボールカーブのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -217,7 +217,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列がMaxLevel未満ならエラー
 		if(controlData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"ボールコントロールのデータが足りません！");
+			Debug.LogError("ボールコントロールのデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理
@@ -241,7 +241,7 @@ public class PlayerSetting : MonoBehaviour
 		//配列がMaxLevel未満ならエラー
 		if(imaginationData.Length < MstDatas.MaxLevel)
 		{
-			Debug.LogError((object)"ボール予測線のデータが足りません！");
+			Debug.LogError("ボール予測線のデータが足りません！");
 			return;
 		}
 		//配列数が足りていて、項目が空文字でなければ処理

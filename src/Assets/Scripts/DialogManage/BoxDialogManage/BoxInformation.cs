@@ -63,12 +63,12 @@ public class BoxInformation : MonoBehaviour
 
         if(s >= 60 * 60)
         {
-            h = (int)(s / (60 * 60));
+            h = s / (60 * 60);
             s -= h * 60 * 60;
         }
         if(s >= 60)
         {
-            m = (int)(s / 60);
+            m = s / 60;
             s -= m * 60;
         }
 
@@ -233,12 +233,12 @@ public class BoxInformation : MonoBehaviour
 
         if (s >= 60 * 60)
         {
-            h = (int)(s / (60 * 60));
+            h = s / (60 * 60);
             s -= h * 60 * 60;
         }
         if (s >= 60)
         {
-            m = (int)(s / 60);
+            m = s / 60;
             s -= m * 60;
         }
 

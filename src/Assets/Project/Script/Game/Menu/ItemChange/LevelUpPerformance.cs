@@ -188,7 +188,7 @@ public class LevelUpPerformance : MonoBehaviour
         
 
         //強化画面で使用しているアイテム本体をコピーして
-        cloneObje = Instantiate(insObje) as Transform;
+        cloneObje = Instantiate(insObje);
 
         //そのアイテム本体にスケールを合わせつつ、親として登録して
         cloneObje.SetParent(objeParent);
