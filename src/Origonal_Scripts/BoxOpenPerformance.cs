@@ -557,20 +557,20 @@ public class BoxOpenPerformance : MonoBehaviour
                 modelIns.transform.eulerAngles = modelInsSamples.BallSample.eulerAngles;
                 modelIns.transform.localPosition = Vector3.zero;
 
-                BallMst ballMsts = this.ballMsts[itemId];
+                BallMst ballData = this.ballMsts[itemId];
 
-                rarity = ballMsts.rarity;
-                itemName = ballMsts.nameJpn;
+                rarity = ballData.rarity;
+                itemName = ballData.nameJpn;
 
                 if (Language.NowLanguage == Language.LANGUAGE.English)
                 {
-                    itemName = ballMsts.nameEng;
+                    itemName = ballData.nameEng;
                 }
 
                 exp = SaveData.BallExpLoad(id);
                 level = SaveData.BallLevelLoad(id);
 
-                nextLevelCards = ballMsts.nextLevelCard.Split(',');
+                nextLevelCards = ballData.nextLevelCard.Split(',');
 
                 nextCardNumber = level - 1;
 

@@ -176,7 +176,7 @@ public class ShopManager:MonoBehaviour
                 
                 //服务器无数据则初始化每日商店
                 DailySaleInitialize(serverDateTime);
-                DailylLneup(true);
+                DailyLineup(true);
             }
             else
             {
@@ -191,7 +191,7 @@ public class ShopManager:MonoBehaviour
                     dailyUpdate = true;
                 }
 
-                DailylLneup(dailyUpdate);
+                DailyLineup(dailyUpdate);
             }
 
             initializeLoadEnd = true;
@@ -277,9 +277,9 @@ public class ShopManager:MonoBehaviour
 
         receiveTime = System.DateTime.Now.ToString();
         bool update = DailyMoveCheck();
-        DailylLneup(update);
+        DailyLineup(update);
     }
-    public void DailylLneup(bool update)
+    public void DailyLineup(bool update)
     {
         int maxStage = SaveData.StageMax;
 
@@ -568,9 +568,9 @@ public class ShopManager:MonoBehaviour
 
 
 
-    public void ItemStatusCheck(ItemType itemtype, int idtemId,int level)
+    public void ItemStatusCheck(ItemType itemtype, int itemId,int level)
     {
-        int levelNumber = idtemId - 1;
+        int levelNumber = itemId - 1;
 
         string[] power = null;
         string[] curve = null;

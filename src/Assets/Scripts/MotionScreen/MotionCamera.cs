@@ -71,8 +71,8 @@ public class MotionCamera : MonoBehaviour
         this.isHit = isHit;
         if (isHit)
         {
-            int[] iArray = { -32, -16, 0, 16, 32 };
-            float randomValue = iArray[UnityEngine.Random.Range(0, iArray.Length)];
+            int[] hitAngles = { -32, -16, 0, 16, 32 };
+            float randomValue = hitAngles[UnityEngine.Random.Range(0, hitAngles.Length)];
             transform.parent.localEulerAngles = new Vector3(transform.parent.localEulerAngles.x, randomValue, transform.parent.localEulerAngles.z);
         }
     }

@@ -668,7 +668,7 @@ public class EquipmentManager : MonoBehaviour
         // カーブのパロメータが上がるかどうか
         bool curveUpCheck = false;
         // コントロールのパロメータがあがるかどうか
-        bool goldUpCheck = false;
+        bool controlUpCheck = false;
         // 攻撃力の文字列
         string[] powerStr = null;
         // カーブの文字列
@@ -680,8 +680,8 @@ public class EquipmentManager : MonoBehaviour
         float attackAfter = 0;
         float curveBefore = 0;
         float curveAfter = 0;
-        float goldBefore = 0;
-        float goldAfter = 0;
+        float controlBefore = 0;
+        float controlAfter = 0;
 
         // 装備かボールかで、マスタ参照を分ける
         if (partsNumber == 1)
@@ -750,9 +750,9 @@ public class EquipmentManager : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(controlStr[levelAfter]))
         {
-            goldAfter = float.Parse(controlStr[levelAfter]);
-            goldBefore = float.Parse(controlStr[levelBefore]);
-            if (goldAfter > goldBefore) { goldUpCheck = true; }
+            controlAfter = float.Parse(controlStr[levelAfter]);
+            controlBefore = float.Parse(controlStr[levelBefore]);
+            if (controlAfter > controlBefore) { controlUpCheck = true; }
         }
 
         // ステータスダイアログ非アクティブ化
@@ -818,8 +818,8 @@ public class EquipmentManager : MonoBehaviour
             levelUpPerformance.PeformanceStart(name, rarity, level, dialogParent.transform, useExp,
                 attackBefore, attackAfter, maxParaAttack,
                 curveBefore, curveAfter, maxParaCurve,
-                goldBefore, goldAfter, maxParaControl,
-                attackUpCheck, curveUpCheck, goldUpCheck);
+                controlBefore, controlAfter, maxParaControl,
+                attackUpCheck, curveUpCheck, controlUpCheck);
 
             // コピーしたオブジェクト削除
             Destroy(copyDialog.gameObject);

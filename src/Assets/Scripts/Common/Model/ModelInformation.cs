@@ -42,9 +42,9 @@ public class ModelInformation : MonoBehaviour
 
 	void Awake()
 	{
-		int gameControllerCount = GameObject.FindGameObjectsWithTag("ModelInformation").Length;
+		int modelInformationCount = GameObject.FindGameObjectsWithTag("ModelInformation").Length;
 
-		if (gameControllerCount >= 2)
+		if (modelInformationCount >= 2)
 		{
 			Destroy(this.gameObject);
 			return;
@@ -215,7 +215,7 @@ public class ModelInformation : MonoBehaviour
 
 		GameObject insAcceObje = Instantiate(Instance.acceModels[acceType]);
 
-		Renderer myHeadObje = null;
+		Renderer acceRenderer = null;
 
 		if (!insAcceObje.GetComponent<Renderer>())
 		{
@@ -225,17 +225,17 @@ public class ModelInformation : MonoBehaviour
 			{
 				if (insAcceObje.transform.GetChild(i).GetComponent<Renderer>())
 				{
-					myHeadObje = insAcceObje.transform.GetChild(i).GetComponent<Renderer>();
+					acceRenderer = insAcceObje.transform.GetChild(i).GetComponent<Renderer>();
 					break;
 				}
 			}
 		}
 		else
 		{
-			myHeadObje = insAcceObje.GetComponent<Renderer>();
+			acceRenderer = insAcceObje.GetComponent<Renderer>();
 		}
 
-		AcceTextureChange(myHeadObje, modelNumber, acceType);
+		AcceTextureChange(acceRenderer, modelNumber, acceType);
 
 		return insAcceObje;
 	}

@@ -421,8 +421,8 @@ public class RewardBox : MonoBehaviour
         List<int> ids = new List<int>();
         List<int> numbers = new List<int>();
         List<int> coinNumbers = new List<int>();
-        List<int> nowNumbers = new List<int>();
         List<int> oldNumbers = new List<int>();
+        List<int> nowNumbers = new List<int>();
 
         List<RewardInfo> rewardInfo = new List<RewardInfo>();
 
@@ -443,12 +443,12 @@ public class RewardBox : MonoBehaviour
                 ids.Add( rewardInfo[i].rewardId );
                 numbers.Add( rewardInfo[i].rewardCount );
                 coinNumbers.Add( rewardInfo[i].coinChangeCount );
-                nowNumbers.Add( rewardInfo[i].oldExp );
-                oldNumbers.Add( rewardInfo[i].nowExp );
+                oldNumbers.Add( rewardInfo[i].oldExp );
+                nowNumbers.Add( rewardInfo[i].nowExp );
             }
         }
 
-        boxOpenPerformance.PeformanceStart( boxMst.bt, rewardNumbers, ids, numbers, coinNumbers, nowNumbers, oldNumbers );
+        boxOpenPerformance.PeformanceStart( boxMst.bt, rewardNumbers, ids, numbers, coinNumbers, oldNumbers, nowNumbers );
     }
 
 
