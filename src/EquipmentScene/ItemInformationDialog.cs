@@ -93,7 +93,7 @@ public class ItemInformationDialog : MonoBehaviour
     {
         var levelupPos = levelUpButton.transform.localPosition;
         levelupPos.x = -levelupPos.x;
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelupPos.x = 0;
         }
@@ -113,7 +113,7 @@ public class ItemInformationDialog : MonoBehaviour
         int mstNumber = level - 1;
 
         bool levelMax = false;
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelMax = true;
         }
@@ -379,7 +379,7 @@ public class ItemInformationDialog : MonoBehaviour
         }
 
         bool levelMax = false;
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelMax = true;
         }
@@ -541,7 +541,7 @@ public class ItemInformationDialog : MonoBehaviour
 
         if (equipInfo)
         {
-            if (level < 10)
+            if (level < MstDatas.MaxLevel)
             {
                 if (expData >= expNeed)
                 {

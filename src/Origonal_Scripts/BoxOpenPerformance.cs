@@ -607,7 +607,7 @@ public class BoxOpenPerformance : MonoBehaviour
         {
             levelParent.SetActive(true);
 
-            if (level < 10)
+            if (level < MstDatas.MaxLevel)
             {
                 levelImage.gameObject.SetActive(true);
                 levelText.gameObject.SetActive(true);

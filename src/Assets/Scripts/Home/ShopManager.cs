@@ -459,7 +459,7 @@ public class ShopManager:MonoBehaviour
 
         //这些条件都会导致 更新到下一个装备
         bool overlap = false;
-        if (rankCheck > SaveData.StageMax || (update && levelCheck >= 10))
+        if (rankCheck > SaveData.StageMax || (update && levelCheck >= MstDatas.MaxLevel))
         {
             overlap = true;
         }

@@ -625,7 +625,7 @@ public class EquipmentManager : MonoBehaviour
                     useCoin = int.Parse(useCoinStr[levelSub]);
                 }
             }
-            categoryNumber = 6;
+            categoryNumber = (int)ItemType.Ball;
         }
 
         if (SaveData.CoinCount < useCoin)
@@ -643,7 +643,7 @@ public class EquipmentManager : MonoBehaviour
     void LevelUpAction(int id, int level, int exp, int useExp, int useCoin, int partsNumber, int selectItemNumber, bool skipCheck = false)
     {
         // アイテムレベルを最大まで行っていた場合は処理を行わない
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             return;
         }
@@ -1034,7 +1034,7 @@ public class EquipmentManager : MonoBehaviour
                 itemId = nodeList[i].GetItemId;
             }
         }
-        if (selectNumber != 6)
+        if (selectNumber != (int)ItemType.Ball)
         {
             category = 1;
             exp = SaveData.EquipmentExpLoad(itemId);
@@ -1048,7 +1048,7 @@ public class EquipmentManager : MonoBehaviour
         }
 
         // アイテムレベルが上限・下限の場合は処理を行わない
-        if ((up && level >= 10)
+        if ((up && level >= MstDatas.MaxLevel)
             ||
             (!up && level <= 1))
         {
@@ -1059,7 +1059,7 @@ public class EquipmentManager : MonoBehaviour
         {
             level -= 2;
         }
-        if (level >= 10) { return; }
+        if (level >= MstDatas.MaxLevel) { return; }
 
         // ステータス表示更新のため
         itemInformationDialog.ModelIns(itemId - 1, (ItemType)selectNumber);
@@ -1088,7 +1088,7 @@ public class EquipmentManager : MonoBehaviour
                 itemId = nodeList[i].GetItemId;
             }
         }
-        if (selectNumber != 6)
+        if (selectNumber != (int)ItemType.Ball)
         {
             exp = SaveData.EquipmentExpLoad(itemId);
             EquipmentsMst equipmentsMst = MstDatas.EquipmentsMsts[itemId - 1];

@@ -311,7 +311,7 @@ public class RewardBox : MonoBehaviour
                     //レベルを1にして
                     SaveData.EquipmentLevelRecord( rewardId, 1 );
                 }
-                else if ( nowLv >= 10 )
+                else if ( nowLv >= MstDatas.MaxLevel )
                 {
                     returnCoin = rewardInfos[ i ].rewardCount;
 
@@ -351,7 +351,7 @@ public class RewardBox : MonoBehaviour
                     //レベルを1にして
                     SaveData.BallLevelRecord( rewardId, 1 );
                 }
-                else if ( nowLv >= 10 )
+                else if ( nowLv >= MstDatas.MaxLevel )
                 {
                     returnCoin = rewardInfos[ i ].rewardCount;
                     coinUseBoolean = true;
@@ -367,7 +367,7 @@ public class RewardBox : MonoBehaviour
                 rewardInfos[ i ].nowExp = SaveData.BallExpLoad( rewardId );
                 rewardInfos[ i ].rarity = ballMst.rarity;
 
-                itemInfo = itemInfo + 6.ToString() + "_"
+                itemInfo = itemInfo + ( ( int ) ItemType.Ball ).ToString() + "_"
                                     + ballMst.id + "_"
                                     + rewardInfos[ i ].rewardCount;
                 if ( i != 0 )

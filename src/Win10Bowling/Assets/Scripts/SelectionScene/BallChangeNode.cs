@@ -39,7 +39,7 @@ public class BallChangeNode : MonoBehaviour
         frameImage.sprite = frameSprites[rarity];
         rarityImage.sprite = raritySprites[rarity];
 
-        if(level >= 10)
+        if(level >= MstDatas.MaxLevel)
         {
             levelImage.gameObject.SetActive(false);
             levelMaxImage.gameObject.SetActive(true);

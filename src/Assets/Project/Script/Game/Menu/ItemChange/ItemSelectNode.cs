@@ -73,7 +73,7 @@ public class ItemSelectNode : ItemNodeBase
         base.NonCharactorNodeSet();
 
         bool levelMax = false;
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelMax = true;
         }

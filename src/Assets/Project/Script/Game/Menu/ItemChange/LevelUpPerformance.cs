@@ -405,7 +405,7 @@ public class LevelUpPerformance : MonoBehaviour
     public void LevelUpText()
     {
         //マックスレベルならマックス表示、以外は普通に表示
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelImage.gameObject.SetActive(false);
             levelText.gameObject.SetActive(false);

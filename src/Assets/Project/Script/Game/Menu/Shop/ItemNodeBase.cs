@@ -199,10 +199,10 @@ public class ItemNodeBase : MonoBehaviour
             this.level = level;
 
             //今のレベルが10を超える時
-            if (level > 10)
+            if (level > MstDatas.MaxLevel)
             {
-                level = 10;
-                SaveData.BallLevelRecord(itemId, 10);
+                level = MstDatas.MaxLevel;
+                SaveData.BallLevelRecord(itemId, MstDatas.MaxLevel);
             }
             //担当するEXPの取得
             exp = SaveData.BallExpLoad(itemId);
@@ -218,10 +218,10 @@ public class ItemNodeBase : MonoBehaviour
             level = SaveData.EquipmentLevelLoad(itemId);
             this.level = level;
 
-            if (level > 10)
+            if (level > MstDatas.MaxLevel)
             {
-                level = 10;
-                SaveData.EquipmentLevelRecord(itemId, 10);
+                level = MstDatas.MaxLevel;
+                SaveData.EquipmentLevelRecord(itemId, MstDatas.MaxLevel);
             }
 
             exp = SaveData.EquipmentExpLoad(itemId);
@@ -255,7 +255,7 @@ public class ItemNodeBase : MonoBehaviour
                 needLevelUp = int.Parse(mstLevelUp[levelUpMstSelect]);
             }
             //到達レベルを10にしてあるので10以上がマックスレベル
-            if (level >= 10)
+            if (level >= MstDatas.MaxLevel)
             {
                 levelMax = true;
             }
