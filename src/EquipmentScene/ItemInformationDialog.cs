@@ -579,10 +579,9 @@ public class ItemInformationDialog : MonoBehaviour
     {
         var mst = MstDatas.EquipmentsMsts;
 
-        var checkObje = setObje;
-        if (checkObje != null)
+        if (setObje != null)
         {
-            Destroy(checkObje);
+            Destroy(setObje);
         }
 
         Renderer setRenderer = null;

@@ -152,8 +152,7 @@ public class BoxOpenPerformance : MonoBehaviour
         {
             for (int i = 0; i < insObjes.Count; i++)
             {
-                GameObject ins = insObjes[i];
-                Destroy(ins);
+                Destroy(insObjes[i]);
             }
             insObjes.Clear();
         }

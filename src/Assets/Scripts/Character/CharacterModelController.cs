@@ -176,8 +176,7 @@ public class CharacterModelController : MonoBehaviour
                     //空冠の生成を破棄し、生成
                     if (accessoryModel.model != null)
                     {
-                        GameObject destroyDevice = accessoryModel.model.gameObject;
-                        DestroyImmediate(destroyDevice);
+                        DestroyImmediate(accessoryModel.model.gameObject);
                         accessoryModel.model = null;
                     }
                     //変数に値を入れる

@@ -404,8 +404,7 @@ public class RewardBox : MonoBehaviour
     public void FreeBoX() 
     {   
         StageMst stageMst = MstDatas.StageMsts[ SaveData.StageMax ];
-        var boxStSt = stageMst.boxIDs;
-        var boxSt = boxStSt.Split(',');
+        var boxSt = stageMst.boxIDs.Split(',');
         var boxNum = int.Parse( boxSt[ 0 ] );
         OpenBox( boxNum, ()=>{
             GachaResult( BoxOpenType.TimeRewardBox, 0, 0 );
