@@ -149,20 +149,20 @@ public class BoxInformation : MonoBehaviour
 
         if (boxMstDto.cmin != boxMstDto.cmax)
         {
-            string hyon = "～";
+            string separator = "～";
             if(boxMstDto.cmax >= 1000)
             {
                 if(boxMstDto.cmin >= 1000)
                 {
-                    hyon = "\n～";
+                    separator = "\n～";
                 }
                 else
                 {
-                    hyon = hyon + "\n";
+                    separator = separator + "\n";
                 }
                 
             }
-            getCoinText.text = boxMstDto.cmin.ToString() + hyon + boxMstDto.cmax.ToString();
+            getCoinText.text = boxMstDto.cmin.ToString() + separator + boxMstDto.cmax.ToString();
         }
         else
         {
