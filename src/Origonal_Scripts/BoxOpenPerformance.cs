@@ -152,8 +152,7 @@ public class BoxOpenPerformance : MonoBehaviour
         {
             for (int i = 0; i < insObjes.Count; i++)
             {
-                GameObject ins = insObjes[i];
-                Destroy(ins);
+                Destroy(insObjes[i]);
             }
             insObjes.Clear();
         }
@@ -557,20 +556,20 @@ public class BoxOpenPerformance : MonoBehaviour
                 modelIns.transform.eulerAngles = modelInsSamples.BallSample.eulerAngles;
                 modelIns.transform.localPosition = Vector3.zero;
 
-                BallMst ballMsts = this.ballMsts[itemId];
+                BallMst ballData = this.ballMsts[itemId];
 
-                rarity = ballMsts.rarity;
-                itemName = ballMsts.nameJpn;
+                rarity = ballData.rarity;
+                itemName = ballData.nameJpn;
 
                 if (Language.NowLanguage == Language.LANGUAGE.English)
                 {
-                    itemName = ballMsts.nameEng;
+                    itemName = ballData.nameEng;
                 }
 
                 exp = SaveData.BallExpLoad(id);
                 level = SaveData.BallLevelLoad(id);
 
-                nextLevelCards = ballMsts.nextLevelCard.Split(',');
+                nextLevelCards = ballData.nextLevelCard.Split(',');
 
                 nextCardNumber = level - 1;
 
@@ -607,7 +606,7 @@ public class BoxOpenPerformance : MonoBehaviour
         {
             levelParent.SetActive(true);
 
-            if (level < 10)
+            if (level < MstDatas.MaxLevel)
             {
                 levelImage.gameObject.SetActive(true);
                 levelText.gameObject.SetActive(true);

@@ -625,7 +625,7 @@ public class EquipmentManager : MonoBehaviour
                     useCoin = int.Parse(useCoinStr[levelSub]);
                 }
             }
-            categoryNumber = 6;
+            categoryNumber = (int)ItemType.Ball;
         }
 
         if (SaveData.CoinCount < useCoin)
@@ -643,7 +643,7 @@ public class EquipmentManager : MonoBehaviour
     void LevelUpAction(int id, int level, int exp, int useExp, int useCoin, int partsNumber, int selectItemNumber, bool skipCheck = false)
     {
         // アイテムレベルを最大まで行っていた場合は処理を行わない
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             return;
         }
@@ -668,7 +668,7 @@ public class EquipmentManager : MonoBehaviour
         // カーブのパロメータが上がるかどうか
         bool curveUpCheck = false;
         // コントロールのパロメータがあがるかどうか
-        bool goldUpCheck = false;
+        bool controlUpCheck = false;
         // 攻撃力の文字列
         string[] powerStr = null;
         // カーブの文字列
@@ -680,8 +680,8 @@ public class EquipmentManager : MonoBehaviour
         float attackAfter = 0;
         float curveBefore = 0;
         float curveAfter = 0;
-        float goldBefore = 0;
-        float goldAfter = 0;
+        float controlBefore = 0;
+        float controlAfter = 0;
 
         // 装備かボールかで、マスタ参照を分ける
         if (partsNumber == 1)
@@ -750,9 +750,9 @@ public class EquipmentManager : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(controlStr[levelAfter]))
         {
-            goldAfter = float.Parse(controlStr[levelAfter]);
-            goldBefore = float.Parse(controlStr[levelBefore]);
-            if (goldAfter > goldBefore) { goldUpCheck = true; }
+            controlAfter = float.Parse(controlStr[levelAfter]);
+            controlBefore = float.Parse(controlStr[levelBefore]);
+            if (controlAfter > controlBefore) { controlUpCheck = true; }
         }
 
         // ステータスダイアログ非アクティブ化
@@ -818,8 +818,8 @@ public class EquipmentManager : MonoBehaviour
             levelUpPerformance.PeformanceStart(name, rarity, level, dialogParent.transform, useExp,
                 attackBefore, attackAfter, maxParaAttack,
                 curveBefore, curveAfter, maxParaCurve,
-                goldBefore, goldAfter, maxParaControl,
-                attackUpCheck, curveUpCheck, goldUpCheck);
+                controlBefore, controlAfter, maxParaControl,
+                attackUpCheck, curveUpCheck, controlUpCheck);
 
             // コピーしたオブジェクト削除
             Destroy(copyDialog.gameObject);
@@ -1034,7 +1034,7 @@ public class EquipmentManager : MonoBehaviour
                 itemId = nodeList[i].GetItemId;
             }
         }
-        if (selectNumber != 6)
+        if (selectNumber != (int)ItemType.Ball)
         {
             category = 1;
             exp = SaveData.EquipmentExpLoad(itemId);
@@ -1048,7 +1048,7 @@ public class EquipmentManager : MonoBehaviour
         }
 
         // アイテムレベルが上限・下限の場合は処理を行わない
-        if ((up && level >= 10)
+        if ((up && level >= MstDatas.MaxLevel)
             ||
             (!up && level <= 1))
         {
@@ -1059,7 +1059,7 @@ public class EquipmentManager : MonoBehaviour
         {
             level -= 2;
         }
-        if (level >= 10) { return; }
+        if (level >= MstDatas.MaxLevel) { return; }
 
         // ステータス表示更新のため
         itemInformationDialog.ModelIns(itemId - 1, (ItemType)selectNumber);
@@ -1088,7 +1088,7 @@ public class EquipmentManager : MonoBehaviour
                 itemId = nodeList[i].GetItemId;
             }
         }
-        if (selectNumber != 6)
+        if (selectNumber != (int)ItemType.Ball)
         {
             exp = SaveData.EquipmentExpLoad(itemId);
             EquipmentsMst equipmentsMst = MstDatas.EquipmentsMsts[itemId - 1];

@@ -63,12 +63,12 @@ public class BoxInformation : MonoBehaviour
 
         if(s >= 60 * 60)
         {
-            h = (int)(s / (60 * 60));
+            h = s / (60 * 60);
             s -= h * 60 * 60;
         }
         if(s >= 60)
         {
-            m = (int)(s / 60);
+            m = s / 60;
             s -= m * 60;
         }
 
@@ -149,20 +149,20 @@ public class BoxInformation : MonoBehaviour
 
         if (boxMstDto.cmin != boxMstDto.cmax)
         {
-            string hyon = "～";
+            string separator = "～";
             if(boxMstDto.cmax >= 1000)
             {
                 if(boxMstDto.cmin >= 1000)
                 {
-                    hyon = "\n～";
+                    separator = "\n～";
                 }
                 else
                 {
-                    hyon = hyon + "\n";
+                    separator = separator + "\n";
                 }
                 
             }
-            getCoinText.text = boxMstDto.cmin.ToString() + hyon + boxMstDto.cmax.ToString();
+            getCoinText.text = boxMstDto.cmin.ToString() + separator + boxMstDto.cmax.ToString();
         }
         else
         {
@@ -233,12 +233,12 @@ public class BoxInformation : MonoBehaviour
 
         if (s >= 60 * 60)
         {
-            h = (int)(s / (60 * 60));
+            h = s / (60 * 60);
             s -= h * 60 * 60;
         }
         if (s >= 60)
         {
-            m = (int)(s / 60);
+            m = s / 60;
             s -= m * 60;
         }
 

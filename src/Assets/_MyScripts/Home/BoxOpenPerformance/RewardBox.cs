@@ -311,7 +311,7 @@ public class RewardBox : MonoBehaviour
                     //レベルを1にして
                     SaveData.EquipmentLevelRecord( rewardId, 1 );
                 }
-                else if ( nowLv >= 10 )
+                else if ( nowLv >= MstDatas.MaxLevel )
                 {
                     returnCoin = rewardInfos[ i ].rewardCount;
 
@@ -351,7 +351,7 @@ public class RewardBox : MonoBehaviour
                     //レベルを1にして
                     SaveData.BallLevelRecord( rewardId, 1 );
                 }
-                else if ( nowLv >= 10 )
+                else if ( nowLv >= MstDatas.MaxLevel )
                 {
                     returnCoin = rewardInfos[ i ].rewardCount;
                     coinUseBoolean = true;
@@ -367,7 +367,7 @@ public class RewardBox : MonoBehaviour
                 rewardInfos[ i ].nowExp = SaveData.BallExpLoad( rewardId );
                 rewardInfos[ i ].rarity = ballMst.rarity;
 
-                itemInfo = itemInfo + 6.ToString() + "_"
+                itemInfo = itemInfo + ( ( int ) ItemType.Ball ).ToString() + "_"
                                     + ballMst.id + "_"
                                     + rewardInfos[ i ].rewardCount;
                 if ( i != 0 )
@@ -404,8 +404,7 @@ public class RewardBox : MonoBehaviour
     public void FreeBoX() 
     {   
         StageMst stageMst = MstDatas.StageMsts[ SaveData.StageMax ];
-        var boxStSt = stageMst.boxIDs;
-        var boxSt = boxStSt.Split(',');
+        var boxSt = stageMst.boxIDs.Split(',');
         var boxNum = int.Parse( boxSt[ 0 ] );
         OpenBox( boxNum, ()=>{
             GachaResult( BoxOpenType.TimeRewardBox, 0, 0 );
@@ -421,8 +420,8 @@ public class RewardBox : MonoBehaviour
         List<int> ids = new List<int>();
         List<int> numbers = new List<int>();
         List<int> coinNumbers = new List<int>();
-        List<int> nowNumbers = new List<int>();
         List<int> oldNumbers = new List<int>();
+        List<int> nowNumbers = new List<int>();
 
         List<RewardInfo> rewardInfo = new List<RewardInfo>();
 
@@ -443,12 +442,12 @@ public class RewardBox : MonoBehaviour
                 ids.Add( rewardInfo[i].rewardId );
                 numbers.Add( rewardInfo[i].rewardCount );
                 coinNumbers.Add( rewardInfo[i].coinChangeCount );
-                nowNumbers.Add( rewardInfo[i].oldExp );
-                oldNumbers.Add( rewardInfo[i].nowExp );
+                oldNumbers.Add( rewardInfo[i].oldExp );
+                nowNumbers.Add( rewardInfo[i].nowExp );
             }
         }
 
-        boxOpenPerformance.PeformanceStart( boxMst.bt, rewardNumbers, ids, numbers, coinNumbers, nowNumbers, oldNumbers );
+        boxOpenPerformance.PeformanceStart( boxMst.bt, rewardNumbers, ids, numbers, coinNumbers, oldNumbers, nowNumbers );
     }
 
 

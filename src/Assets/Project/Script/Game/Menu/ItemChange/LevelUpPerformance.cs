@@ -188,7 +188,7 @@ public class LevelUpPerformance : MonoBehaviour
         
 
         //強化画面で使用しているアイテム本体をコピーして
-        cloneObje = Instantiate(insObje) as Transform;
+        cloneObje = Instantiate(insObje);
 
         //そのアイテム本体にスケールを合わせつつ、親として登録して
         cloneObje.SetParent(objeParent);
@@ -405,7 +405,7 @@ public class LevelUpPerformance : MonoBehaviour
     public void LevelUpText()
     {
         //マックスレベルならマックス表示、以外は普通に表示
-        if (level >= 10)
+        if (level >= MstDatas.MaxLevel)
         {
             levelImage.gameObject.SetActive(false);
             levelText.gameObject.SetActive(false);
